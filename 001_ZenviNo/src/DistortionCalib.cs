@@ -124,7 +124,7 @@ namespace ZenviNo
                 {
                     if (UI_DistortionCalib.Instance == null)
                     {
-                        UI_Out.M_instance.OutputMsg("未实例，需要重新配置参数", System.Drawing.Color.Red);
+                        UI_Out.M_instance.Output("未实例，需要重新配置参数", System.Drawing.Color.Red);
                         return false;
                     }
                     Getimage();

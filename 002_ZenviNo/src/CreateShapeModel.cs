@@ -492,9 +492,12 @@ namespace ZenviNo
                         else
                         {
                             L_regions.Clear();
-                            // The polygon drawn here is discarded. L_regions stays empty, so
-                            // SearchRegion falls back to _searchRegion.
+                            // The drawn polygon becomes the search region. L_regions stays empty, so
+                            // SearchRegion returns _searchRegion.
                             HOperatorSet.DrawNurbs(out HObject _, UI_AShapeModel.Instance.hWindow_Final1.HWindowHalconID,"true","true","true","true",3,out HTuple rows, out HTuple cols, out HTuple coords);
+                            HRegion polygon = new HRegion();
+                            polygon.GenRegionPolygonFilled(rows, cols);
+                            SearchRegion = polygon;
                         }
                         searchRegionType = RegionType.POLYGON;
                         break;
@@ -525,7 +528,7 @@ namespace ZenviNo
                 unitCell = GetJoeName();
                 if (UI_AShapeModel.Instance == null)
                     return;
-                UI_LinkControls ui_LConts = UI_AShapeModel.Instance.linkControls1;
+                LinkControls ui_LConts = UI_AShapeModel.Instance.linkControls1;
                 DataType CurrenDataType = ui_LConts.DataType;
                 inputImage = unitCell.GeOutPutParamByName(this.Linkstring, CurrenDataType);//找到指向的相机拍照保存的图像
                 // A failed lookup or cast reaches the catch, which logs "获取图像失败" and leaves
@@ -605,7 +608,7 @@ namespace ZenviNo
                 {
                     if (UI_AShapeModel.Instance == null)
                     {
-                        UI_Out.M_instance.OutputMsg("未实例，需要重新配置参数", Color.Red);
+                        UI_Out.M_instance.Output("未实例，需要重新配置参数", Color.Red);
                         return false;
                     }
                     GETIMAGE();
@@ -675,8 +678,8 @@ namespace ZenviNo
                         {
                             if (NmodelID == null)
                                 return false;
-                            // The NCC search has no scale output. scale keeps its initial value of
-                            // 1, and every NCC result reports a scale of 1.
+                            // The NCC search has no scale output, so every NCC result reports a
+                            // scale of 1 (set after the search).
                             NmodelID.FindNccModel(processedImage, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScore, matchNum, m_maxover, "true", numlevel, out row, out column, out angle, out score);
                         }
                        
@@ -694,6 +697,8 @@ namespace ZenviNo
                         }
 
                     }
+                    if (matchMode == MatchMode.NccModel)
+                        scale = HTuple.TupleGenConst(row.Length, 1);
                     // Runtool redraws the dialog image and empties the result grid before the new
                     // matches are added.
                     if (Runtool)
@@ -797,7 +802,7 @@ namespace ZenviNo
                         {
                             if (Solution.starfrom)
                             {
-                                GetImageWindowControl().hwc_imageWindow.DispObj(L_regions[0].getRegion(), "blue");
+                                GetImageWindowControl().hwc_imageWindow.DispObj(SearchRegion, "blue");
                             }
                         }                         
                     }
@@ -926,10 +931,10 @@ namespace ZenviNo
                                     if (showCross) UI_AShapeModel.Instance.hWindow_Final1.DispObj(hXLDCont, "blue");
                                     if (showIndex)
                                     {
-                                        this.set_display_font(UI_AShapeModel.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 10, "sans", "true", "false");
+                                        HalconTool.set_display_font(UI_AShapeModel.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 10, "sans", "true", "false");
                                         // The index label sits 20 pixels below and to the right of
                                         // the cross.
-                                        this.disp_message(UI_AShapeModel.Instance.hWindow_Final1.getHWindowControl().HalconWindow, i + 1, row1 + 20, col1 + 20, "blue", "true");
+                                        HalconTool.disp_message(UI_AShapeModel.Instance.hWindow_Final1.getHWindowControl().HalconWindow, i + 1, "image", row1 + 20, col1 + 20, "blue", "true");
                                     }
 
                                 }
@@ -948,7 +953,7 @@ namespace ZenviNo
                                     }
                                     if (UI_AShapeModel.Instance.Visible)
                                     {
-                                        this.set_display_font(UI_AShapeModel.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 10, "sans", "true", "false");
+                                        HalconTool.set_display_font(UI_AShapeModel.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 10, "sans", "true", "false");
                                         DispMessage(UI_AShapeModel.Instance.hWindow_Final1.getHWindowControl().HalconWindow, i + 1, 12, row1 + 20, col1 + 20, "blue", "true");
                                     }
                                 }

@@ -1,9 +1,6 @@
 using ChoiceTech.Halcon.Control;
-using Communication;
 using Controls;
 using HalconDotNet;
-using ZalbetoHalcon;
-using ZalbetoHalcon.Tool;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,7 +9,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using ViewWindow.HWindow;
 using ViewWindow.Model;
-using VisionCore.Component;
 
 namespace ZenviNo
 {
@@ -84,7 +80,7 @@ namespace ZenviNo
             nScaldmaxNum.Value = shapeMatchTool.maxScale;
             ckb_autoContrast.Checked = shapeMatchTool.AutoContrast;
             ckb_autoMinContrast.Checked = shapeMatchTool.AutoMincontrast;
-            if (shapeMatchTool.matchMode == MatchMode.形状匹配)
+            if (shapeMatchTool.matchMode == MatchMode.ShapeModel)
             {
                 radioButton1.Checked = true;
             }
@@ -283,11 +279,11 @@ namespace ZenviNo
         /// </summary>
         private void radioButton2_CheckedChanged(object sender, EventArgs e)
         {
-            shapeMatchTool.matchMode = MatchMode.灰度匹配;
+            shapeMatchTool.matchMode = MatchMode.NccModel;
         }
         private void radioButton1_CheckedChanged(object sender, EventArgs e)
         {
-            shapeMatchTool.matchMode = MatchMode.形状匹配;
+            shapeMatchTool.matchMode = MatchMode.ShapeModel;
         }
         private void button6_Click(object sender, EventArgs e)
         {
