@@ -62,6 +62,7 @@ namespace HalconDotNet
         public virtual void Dispose() { Items = null; }
         public void GenEmptyObj() { Items = new List<object>(); }
         public int CountObj() => Items?.Count ?? 0;
+        public HObject SelectObj(int index) => new HObject(new[] { Need()[index - 1] });
 
         internal List<object> Need()
         {

@@ -81,7 +81,7 @@ namespace HalconDotNet
             if (obj == null || !obj.IsInitialized()) throw new HalconException(4051, "Object is not initialized");
             // A whole image covers everything shown before it.
             if (obj.Items.OfType<ImageData>().Any(i => i.Full)) shown.Clear();
-            shown.Add(new Item { Obj = obj, Color = color, Fill = fill, Width = lineWidth, Dashed = dashed });
+            shown.Add(new Item { Obj = new HObject(obj), Color = color, Fill = fill, Width = lineWidth, Dashed = dashed });
             Changed();
         }
 

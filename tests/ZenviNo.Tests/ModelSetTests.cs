@@ -1,0 +1,46 @@
+using System.Linq;
+using HalconDotNet;
+using Xunit;
+
+namespace ZenviNo.Tests
+{
+    public class ModelSetTests
+    {
+        static int PointsInside(HXLDCont contour, HRegion mask)
+        {
+            int n = 0;
+            for (int i = 0; i < contour.CountObj(); i++)
+            {
+                new HXLDCont(new HObject(contour).SelectObj(i + 1)).GetContourXld(out HTuple rows, out HTuple cols);
+                for (int k = 0; k < rows.Length; k++) n += mask.TestRegionPoint(rows[k], cols[k]);
+            }
+            return n;
+        }
+
+        [Fact]
+        public void MaskEditor_PaintedMaskIsLeftOutWhenLearningAgain()
+        {
+            var shapeForm = MatchTests.Learn(MatchTests.Flags, false, 65, 95, 175, 205, out var tool);
+            Helpers.Click(shapeForm, "button4");
+            var form = UI_ModelSet.Instance;
+            Assert.Same(tool, form.ModuleObjBase);
+            Assert.True(tool.OpendUI_Model);
+            var control = form.hWindow_Final1.getHWindowControl();
+            // A circle brush of radius 8, then a stroke along the flag's top edge (row 10 of the template).
+            Helpers.WhileUser(() => form.button10.PerformClick(), Helpers.Steps(control, ("down", 30, 30), ("move", 30, 38), ("up", 30, 38), ("right", 30, 38)));
+            var stroke = Helpers.Steps(control, ("move", 10, 20), ("down", 10, 20), ("move", 10, 35), ("move", 10, 50), ("move", 10, 65), ("up", 10, 65));
+            stroke.Add(() => form.btn_finish.PerformClick());
+            Helpers.WhileUser(() => form.radioButton2.Checked = true, stroke);
+            Assert.True(tool.final_region.AreaCenter(out _, out _).D > 200);
+            // The first model was learned from the whole 111 x 111 template, its origin at (55, 55).
+            var toTemplate = new HHomMat2D().HomMat2dTranslate(55, 55);
+            Assert.True(PointsInside(toTemplate.AffineTransContourXld(tool.modelID.GetShapeModelContours(1)), tool.final_region) > 0);
+
+            form.btn_learn.PerformClick();
+            Assert.Equal(0, PointsInside(tool.contour, tool.final_region));
+            form.Close();
+            Assert.False(tool.OpendUI_Model);
+            shapeForm.Close();
+        }
+    }
+}
