@@ -65,7 +65,6 @@ namespace HalconDotNet
     internal abstract class Matcher
     {
         internal double AngleStart, AngleExtent, ScaleMin = 1, ScaleMax = 1, Radius;
-        internal int Levels;
         internal string Metric;
 
         internal abstract int LevelCount { get; }
@@ -205,11 +204,11 @@ namespace HalconDotNet
         }
 
         /// <summary>The domain's centre of gravity, mapped to each pyramid level (x -> (x - 0.5) / 2 per level).</summary>
-        internal static double[] LevelOrigin(double origin, int level)
+        internal static double LevelOrigin(double origin, int level)
         {
             double x = origin;
             for (int i = 0; i < level; i++) x = (x - 0.5) / 2;
-            return new[] { x };
+            return x;
         }
 
         internal static HTuple Out(IEnumerable<double> v) => new HTuple(v.ToArray());
@@ -296,7 +295,7 @@ namespace HalconDotNet
                 var pts = Edges(pyr[l], con, out var dirs);
                 if (l == 0) basePoints = pts;
                 if (pts.Count < (l == 0 ? 8 : 12)) break;
-                double r0 = Matcher.LevelOrigin(or, l)[0], c0 = Matcher.LevelOrigin(oc, l)[0];
+                double r0 = Matcher.LevelOrigin(or, l), c0 = Matcher.LevelOrigin(oc, l);
                 int stride = Math.Max(1, pts.Count / 400);
                 var idx = Enumerable.Range(0, pts.Count).Where(i => i % stride == 0).ToList();
                 var ml = new ModelLevel
@@ -440,7 +439,7 @@ namespace HalconDotNet
             var levels = new List<NccLevel>();
             foreach (var (lv, l) in Level.Pyramid(d, numLevels.Length > 0 && numLevels[0].O is long n && n > 0 ? (int)n : 6, true).Select((x, i) => (x, i)))
             {
-                double r0 = Matcher.LevelOrigin(or, l)[0], c0 = Matcher.LevelOrigin(oc, l)[0];
+                double r0 = Matcher.LevelOrigin(or, l), c0 = Matcher.LevelOrigin(oc, l);
                 var idx = Enumerable.Range(0, lv.W * lv.H).Where(i => lv.Dom[i]).ToList();
                 if (idx.Count < 16) break;
                 double mean = idx.Average(i => lv.P[i]);
