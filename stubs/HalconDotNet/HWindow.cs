@@ -107,7 +107,17 @@ namespace HalconDotNet
             rowImage = rowWindow / Sy + partR1 - 0.5; columnImage = columnWindow / Sx + partC1 - 0.5;
         }
 
-        PointF ToWindow(double row, double col) => new PointF((float)((col - partC1 + 0.5) * Sx), (float)((row - partR1 + 0.5) * Sy));
+        public void ConvertCoordinatesImageToWindow(double rowImage, double columnImage, out double rowWindow, out double columnWindow)
+        {
+            GetPart(out _, out _, out _, out _);
+            rowWindow = (rowImage - partR1 + 0.5) * Sy; columnWindow = (columnImage - partC1 + 0.5) * Sx;
+        }
+
+        PointF ToWindow(double row, double col)
+        {
+            ConvertCoordinatesImageToWindow(row, col, out double y, out double x);
+            return new PointF((float)x, (float)y);
+        }
 
         internal static Color ParseColor(string name)
         {

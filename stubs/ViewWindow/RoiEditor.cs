@@ -93,10 +93,11 @@ namespace ViewWindow.Model
 
         void Paint(Graphics g)
         {
-            var control = owner.getHWindowControl();
-            Window.GetPart(out HTuple r1, out HTuple c1, out HTuple r2, out HTuple c2);
-            double sx = control.Width / (c2.D - c1.D + 1), sy = control.Height / (r2.D - r1.D + 1);
-            PointF At(double r, double c) => new PointF((float)((c - c1.D + 0.5) * sx), (float)((r - r1.D + 0.5) * sy));
+            PointF At(double r, double c)
+            {
+                Window.ConvertCoordinatesImageToWindow(r, c, out double y, out double x);
+                return new PointF((float)x, (float)y);
+            }
             foreach (var roi in rois)
             {
                 using (var pen = new Pen(roi == active ? Color.Cyan : Color.Blue, 1))
