@@ -17,7 +17,8 @@ namespace ZenviNo.Tests
             Assert.IsType<HImage>(job.GeOutPutParamByName(Frm_Main.ImageOutput, DataType.HImage));
             Assert.NotNull(main.hwc_imageWindow.h_Image);
 
-            main.btn_run.PerformClick();
+            // A tool may stop the run with a message box (测量标定 on a picture without marks): the user presses 确定.
+            Helpers.PressingOk(() => main.btn_run.PerformClick());
             Assert.Matches("测量标定 运行(成功|失败)", Helpers.Log);
             Assert.Matches("模板匹配 运行(成功|失败)", Helpers.Log);
         }
