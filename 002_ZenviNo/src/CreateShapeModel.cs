@@ -83,10 +83,10 @@ namespace ZenviNo
             HRegion hRegion = new HRegion();
             hRegion.GenCircle(20, 20, 12);
             brush_region = hRegion;
-            final_region.GenEmptyObj();
+            final_region.GenEmptyRegion();
 
             brush_region111 = hRegion;
-            final_region111.GenEmptyObj();
+            final_region111.GenEmptyRegion();
         }
         /// <summary>
         /// Returns the tool to its unlearned state: clears the masks, regions and both models, and
@@ -239,7 +239,7 @@ namespace ZenviNo
                         Ncontour = hHomMat2D.AffineTransContourXld(crossContour);
                     }
                     // Graphics flushing is turned off so the window redraws below build up before
-                    // they are shown.
+                    // they are shown, and turned back on after them.
                     HOperatorSet.SetSystem("flush_graphic", "false");
                     if (OpendUI_Model)
                     {
@@ -268,6 +268,7 @@ namespace ZenviNo
                             UI_AShapeModel.Instance.hWindow_Final1.DispObj(Ncontour, "green");//显示化区域
                         }
                     }
+                    HOperatorSet.SetSystem("flush_graphic", "true");
                 }
             }
             catch (Exception ex)

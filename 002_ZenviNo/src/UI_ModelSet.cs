@@ -61,9 +61,9 @@ namespace ZenviNo
             shapeMatchTool.OpendUI_Model = true;
             try
             {
-                hWindow_Final1.HobjectToHimage(shapeMatchTool.imageCopy);
+                // The template and its contours in the template's own frame, as 学习 shows them here.
+                shapeMatchTool.CreateAndShow();
                 hWindow_Final1.DispObj(shapeMatchTool.final_region, "blue");
-                if (shapeMatchTool.contour != null) hWindow_Final1.DispObj(shapeMatchTool.contour, "green");
             }
             catch (Exception ex)
             {
@@ -71,12 +71,13 @@ namespace ZenviNo
             }
         }
 
-        // Painting runs while drawMode is on; 完成 turns it off.
+        // Painting runs while drawMode is on; 完成 turns it off. The loop starts once the radio
+        // button's own mouse handling has returned, so that no later click checks it again.
         void Paint_CheckedChanged(object sender, EventArgs e)
         {
             if (!((RadioButton)sender).Checked) return;
             shapeMatchTool.drawMode = true;
-            shapeMatchTool.Work(sender);
+            BeginInvoke((Action)(() => shapeMatchTool.Work(sender)));
         }
     }
 }

@@ -19,8 +19,11 @@ namespace HalconDotNet
             cross = c;
         }
 
-        /// <summary>System settings; this plain renderer shows each change at once, so "flush_graphic" has no effect.</summary>
-        public static void SetSystem(HTuple systemParameter, HTuple value) { }
+        /// <summary>System settings: "flush_graphic" "true" shows each display call at once, "false" holds drawing until the message loop runs.</summary>
+        public static void SetSystem(HTuple systemParameter, HTuple value)
+        {
+            if (systemParameter.S == "flush_graphic") HWindow.FlushGraphic = value.S == "true";
+        }
 
         public static void SetColor(HTuple windowHandle, HTuple color) => HWindow.Of(windowHandle).SetColor(color);
         public static void SetDraw(HTuple windowHandle, HTuple mode) => HWindow.Of(windowHandle).SetDraw(mode);

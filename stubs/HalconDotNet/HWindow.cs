@@ -59,7 +59,17 @@ namespace HalconDotNet
         /// <summary>Raised after anything is displayed, so an overlay (the ROI editor) can paint over it.</summary>
         public event Action<Graphics> Painted;
 
-        void Changed() { if (!control.IsDisposed) control.Invalidate(); }
+        /// <summary>set_system "flush_graphic": while true each display call is painted at once.</summary>
+        internal static bool FlushGraphic = true;
+
+        void Changed()
+        {
+            if (control.IsDisposed) return;
+            if (!FlushGraphic) { control.Invalidate(); return; }
+            control.Refresh();
+            // A round trip to the display server sends the painting out before the caller blocks.
+            control.PointToScreen(Point.Empty);
+        }
 
         public void ClearWindow() { shown.Clear(); Changed(); }
         public void SetColor(HTuple colorName) { color = ParseColor(colorName.S); }

@@ -15,14 +15,15 @@ namespace ZenviNo.Tests
             Helpers.Flag(g, 340, 470, 0, 1.1);
         });
 
-        /// <summary>Opens 模板匹配 on the picture with angles -30..+30 and up to 10 matches, and learns from a rectangle placed with the mouse.</summary>
-        internal static UI_AShapeModel Learn(string picture, bool ncc, double row1, double col1, double row2, double col2, out CreateShapeModel tool)
+        /// <summary>Opens 模板匹配 on the picture with angles -30..+30 and up to 10 matches, and learns from a rectangle placed with the mouse.
+        /// The job's tool is reset (复位) first; a new tool is taken as it is.</summary>
+        internal static UI_AShapeModel Learn(string picture, bool ncc, double row1, double col1, double row2, double col2, out CreateShapeModel tool, CreateShapeModel newTool = null)
         {
-            tool = (CreateShapeModel)Helpers.Main.job.tools[1];
+            tool = newTool ?? (CreateShapeModel)Helpers.Main.job.tools[1];
             Helpers.SetImage(picture);
             var form = Helpers.Open<UI_AShapeModel>(tool);
             Helpers.Pick(form.linkControls1, Frm_Main.ImageOutput);
-            Helpers.Click(form, "button8");
+            if (newTool == null) Helpers.Click(form, "button8");
             Helpers.Click(form, ncc ? "radioButton2" : "radioButton1");
             form.nAngleStart.Value = -30;
             form.nAngleExtent.Value = 60;

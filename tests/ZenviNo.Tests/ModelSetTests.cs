@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using HalconDotNet;
 using Xunit;
 
@@ -20,17 +21,21 @@ namespace ZenviNo.Tests
         [Fact]
         public void MaskEditor_PaintedMaskIsLeftOutWhenLearningAgain()
         {
-            var shapeForm = MatchTests.Learn(MatchTests.Flags, false, 65, 95, 175, 205, out var tool);
+            // A tool as the program adds it to the job, never reset, in place of the job's 模板匹配 (which 编辑 opens by name).
+            var job = Helpers.Main.job;
+            job.tools.RemoveAt(1);
+            job.AddTool(new CreateShapeModel());
+            var shapeForm = MatchTests.Learn(MatchTests.Flags, false, 65, 95, 175, 205, out var tool, (CreateShapeModel)job.tools[1]);
             Helpers.Click(shapeForm, "button4");
             var form = UI_ModelSet.Instance;
             Assert.Same(tool, form.ModuleObjBase);
             Assert.True(tool.OpendUI_Model);
             var control = form.hWindow_Final1.getHWindowControl();
-            // A circle brush of radius 8, then a stroke along the flag's top edge (row 10 of the template).
+            // A circle brush of radius 8, then a stroke along the flag's top edge (row 10 of the template), then 完成.
             Helpers.WhileUser(() => form.button10.PerformClick(), Helpers.Steps(control, ("down", 30, 30), ("move", 30, 38), ("up", 30, 38), ("right", 30, 38)));
             var stroke = Helpers.Steps(control, ("move", 10, 20), ("down", 10, 20), ("move", 10, 35), ("move", 10, 50), ("move", 10, 65), ("up", 10, 65));
             stroke.Add(() => form.btn_finish.PerformClick());
-            Helpers.WhileUser(() => form.radioButton2.Checked = true, stroke);
+            Helpers.WhileUser(() => { form.radioButton2.Checked = true; while (tool.drawMode) Application.DoEvents(); }, stroke);
             Assert.True(tool.final_region.AreaCenter(out _, out _).D > 200);
             // The first model was learned from the whole 111 x 111 template, its origin at (55, 55).
             var toTemplate = new HHomMat2D().HomMat2dTranslate(55, 55);
