@@ -6,7 +6,7 @@ namespace Controls
     public delegate void DSelectedIndexChanged();
     public delegate void DValueChanged(double value);
 
-    /// <summary>A drop-down of texts; SelectedIndexChanged is raised on every change, by the user or by code.</summary>
+    /// <summary>A drop-down of texts; SelectedIndexChanged is raised on every change to one of its items, by the user or by code.</summary>
     public class CComboBox : UserControl
     {
         readonly ComboBox comboBox = new ComboBox { Dock = DockStyle.Fill, DropDownStyle = ComboBoxStyle.DropDownList };
@@ -60,7 +60,8 @@ namespace Controls
                 comboBox.SelectedIndex = Array.IndexOf(items, text);
                 if (CanEdit) comboBox.Text = text;
                 changing = false;
-                SelectedIndexChanged?.Invoke();
+                // A text that is not among the items is kept but raises no change.
+                if (Array.IndexOf(items, text) >= 0) SelectedIndexChanged?.Invoke();
             }
         }
     }

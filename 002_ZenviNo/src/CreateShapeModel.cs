@@ -331,13 +331,13 @@ namespace ZenviNo
                             template = imageCopy.ReduceDomain(hRegion2);
                             // startAngle and angleRange are given in degrees and converted to
                             // radians. With the defaults -30 and 30, the model covers -30° to 0°.
-                            modelID = template.CreateScaledShapeModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange).TupleRad(), "auto", minScale, maxScale, "auto", Optimization, polarity, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)Contrast, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)MinContrast);
+                            modelID = template.CreateScaledShapeModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange).TupleRad(), "auto", minScale, maxScale, "auto", Optimization, polarity, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)Contrast, UI_AShapeModel.Instance.ckb_autoMinContrast.Checked ? (HTuple)"auto" : (HTuple)MinContrast);
                         }
                         else
                         {
                             // Outside the dialog, no brush mask is applied and the whole crop is
                             // learned.
-                            modelID = imageCopy.CreateScaledShapeModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange).TupleRad(), "auto", minScale, maxScale, "auto", Optimization, polarity, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)Contrast, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)MinContrast);
+                            modelID = imageCopy.CreateScaledShapeModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange).TupleRad(), "auto", minScale, maxScale, "auto", Optimization, polarity, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)Contrast, UI_AShapeModel.Instance.ckb_autoMinContrast.Checked ? (HTuple)"auto" : (HTuple)MinContrast);
                         }
                     }
                     else if (matchMode == MatchMode.NccModel)
@@ -500,12 +500,14 @@ namespace ZenviNo
                             polygon.GenRegionPolygonFilled(rows, cols);
                             SearchRegion = polygon;
                         }
+                        UI_AShapeModel.Instance.hWindow_Final1.DispObj(SearchRegion, "blue");
                         searchRegionType = RegionType.POLYGON;
                         break;
                    // Any other text clears the search region, and later runs search the whole
                    // image.
                    default:
                         L_regions.Clear();
+                        SearchRegion = null;
                         searchRegionType = RegionType.NULL;
                         break;
                 }             
@@ -798,6 +800,9 @@ namespace ZenviNo
                             
                             GetImageWindowControl().hwc_imageWindow.getHWindowControl().HalconWindow.SetColor("blue");
                             UI_AShapeModel.Instance.hWindow_Final1.viewWindow.displayROI(L_regions);
+                            // A 多点 polygon has no ROI in L_regions: it is shown as a region.
+                            if (searchRegionType == RegionType.POLYGON)
+                                UI_AShapeModel.Instance.hWindow_Final1.DispObj(SearchRegion, "blue");
                         }                          
                         else
                         {

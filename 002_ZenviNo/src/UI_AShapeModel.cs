@@ -48,7 +48,7 @@ namespace ZenviNo
             ModelPanl.Visible = true;
             shapeMatchTool.DrawRegion();
             label12.Text = "创建模板参数";
-            // button10_Click re-enables it once the model has been learnt.
+            // button10_Click (学习) and button9_Click (取消) enable it again.
             button3.Enabled = false;
             Createpand.Visible = true;
         }
@@ -93,6 +93,8 @@ namespace ZenviNo
             if (shapeMatchTool.SearchRegion != null)
             {
                 hWindow_Final1.viewWindow.displayROI(shapeMatchTool.L_regions);
+                if (shapeMatchTool.searchRegionType == RegionType.POLYGON)
+                    hWindow_Final1.DispObj(shapeMatchTool.SearchRegion, "blue");
                 // This shares the tool's list object, so ROI changes made through either reference
                 // are seen by both.
                 regions = shapeMatchTool.L_regions;
@@ -194,6 +196,7 @@ namespace ZenviNo
         private void button9_Click(object sender, EventArgs e)
         {
             // Hides both panels without creating a model.
+            button3.Enabled = true;
             ModelPanl.Visible = false;
             Createpand.Visible = false;
         }

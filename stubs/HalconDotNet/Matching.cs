@@ -1,7 +1,10 @@
 // Replacement for outside code: HALCON's shape-based and NCC template matching (HShapeModel,
 // HNCCModel in HalconDotNet), written from the program's calls and HALCON's public operator
 // reference. The model comes from the template image's domain, its origin is the centre of
-// gravity of that domain; the search runs coarse to fine over an image pyramid.
+// gravity of that domain; the search runs coarse to fine over an image pyramid. In HALCON the
+// number of pyramid levels changes speed and robustness, not where a match is: this replacement
+// always takes its own depth (up to 6 levels, while the model keeps enough points), whatever
+// NumLevels asks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,7 +89,7 @@ namespace HalconDotNet
             double s0 = Math.Max(scaleMin, ScaleMin), s1 = Math.Min(scaleMax, ScaleMax);
             var found = new List<Pose>();
             if (a1 < a0 - 1e-9 || s1 < s0 - 1e-9) return found;
-            int top = numLevels.Length > 0 && numLevels[0].I > 0 ? Math.Min(numLevels[0].I, LevelCount) : LevelCount;
+            int top = LevelCount;
             int lowest = numLevels.Length > 1 ? Math.Min(top, Math.Max(1, Math.Abs(numLevels[1].I))) : 1;
             bool trackOn = numLevels.Length > 1 && numLevels[1].I < 0;
             Prepare(image, top);
@@ -155,20 +158,20 @@ namespace HalconDotNet
             return best;
         }
 
-        /// <summary>Sub-pixel position, angle and scale from a parabola through the neighbouring scores.</summary>
+        /// <summary>Sub-pixel position, angle and scale, each from a parabola through the neighbouring scores at the values found so far.</summary>
         Pose Interpolate(Pose p, double a0, double a1, double s0, double s1)
         {
             double Vertex(Func<double, double> f, double h)
             {
-                double m = f(-h), z = p.Score, q = f(h), den = m - 2 * z + q;
+                double m = f(-h), z = f(0), q = f(h), den = m - 2 * z + q;
                 return den < -1e-9 ? Math.Max(-h, Math.Min(h, h * (m - q) / (2 * den))) : 0;
             }
             double ast = Math.Atan(1.0 / Math.Max(2, Radius)) / 2, sst = 0.5 / Math.Max(2, Radius);
             var q0 = p;
-            q0.R += Vertex(d => Score(0, p.R + d, p.C, p.A, p.S, 0, 0), 1);
-            q0.C += Vertex(d => Score(0, p.R, p.C + d, p.A, p.S, 0, 0), 1);
-            if (a1 - a0 > 1e-9) q0.A = Math.Max(a0, Math.Min(a1, p.A + Vertex(d => Score(0, p.R, p.C, p.A + d, p.S, 0, 0), ast)));
-            if (s1 - s0 > 1e-9) q0.S = Math.Max(s0, Math.Min(s1, p.S + Vertex(d => Score(0, p.R, p.C, p.A, p.S + d, 0, 0), sst)));
+            q0.R += Vertex(d => Score(0, q0.R + d, q0.C, q0.A, q0.S, 0, 0), 1);
+            q0.C += Vertex(d => Score(0, q0.R, q0.C + d, q0.A, q0.S, 0, 0), 1);
+            if (a1 - a0 > 1e-9) q0.A = Math.Max(a0, Math.Min(a1, q0.A + Vertex(d => Score(0, q0.R, q0.C, q0.A + d, q0.S, 0, 0), ast)));
+            if (s1 - s0 > 1e-9) q0.S = Math.Max(s0, Math.Min(s1, q0.S + Vertex(d => Score(0, q0.R, q0.C, q0.A, q0.S + d, 0, 0), sst)));
             q0.Score = Math.Max(p.Score, Score(0, q0.R, q0.C, q0.A, q0.S, 0, 0));
             return q0;
         }
@@ -286,7 +289,7 @@ namespace HalconDotNet
         {
             var d = template.Data;
             d.Domain.Center(out double or, out double oc);
-            var pyr = Level.Pyramid(d, numLevels.Length > 0 && numLevels[0].O is long n && n > 0 ? (int)n : 6, true);
+            var pyr = Level.Pyramid(d, 6, true);
             double con = contrast.O is string ? AutoContrast(pyr[0]) : contrast.D;
             this.minContrast = minContrast.O is string ? Math.Max(3, con / 3) : Math.Max(1, minContrast.D);
             List<(int R, int C)> basePoints = null;
@@ -418,9 +421,12 @@ namespace HalconDotNet
                 int n = m.T.Length;
                 for (int i = 0; i < n; i++)
                 {
-                    int pr = (int)Math.Round(r + s * (ca * m.Dr[i] - sa * m.Dc[i])), pc = (int)Math.Round(c + s * (sa * m.Dr[i] + ca * m.Dc[i]));
-                    if (pr < 0 || pc < 0 || pr >= lv.H || pc >= lv.W) return 0;
-                    double v = lv.P[pr * lv.W + pc];
+                    // Grey values between pixels are interpolated bilinearly, so the score is smooth in position and angle.
+                    double pr = r + s * (ca * m.Dr[i] - sa * m.Dc[i]), pc = c + s * (sa * m.Dr[i] + ca * m.Dc[i]);
+                    if (pr < 0 || pc < 0 || pr > lv.H - 1 || pc > lv.W - 1) return 0;
+                    int r0 = Math.Min((int)pr, lv.H - 2), c0 = Math.Min((int)pc, lv.W - 2), k = r0 * lv.W + c0;
+                    double fr = pr - r0, fc = pc - c0;
+                    double v = (1 - fr) * ((1 - fc) * lv.P[k] + fc * lv.P[k + 1]) + fr * ((1 - fc) * lv.P[k + lv.W] + fc * lv.P[k + lv.W + 1]);
                     st += m.T[i] * v; si += v; sii += v * v;
                 }
                 double var = sii / n - (si / n) * (si / n);
@@ -437,7 +443,7 @@ namespace HalconDotNet
             var d = template.Data;
             d.Domain.Center(out double or, out double oc);
             var levels = new List<NccLevel>();
-            foreach (var (lv, l) in Level.Pyramid(d, numLevels.Length > 0 && numLevels[0].O is long n && n > 0 ? (int)n : 6, true).Select((x, i) => (x, i)))
+            foreach (var (lv, l) in Level.Pyramid(d, 6, true).Select((x, i) => (x, i)))
             {
                 double r0 = Matcher.LevelOrigin(or, l), c0 = Matcher.LevelOrigin(oc, l);
                 var idx = Enumerable.Range(0, lv.W * lv.H).Where(i => lv.Dom[i]).ToList();
