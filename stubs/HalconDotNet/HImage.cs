@@ -149,10 +149,10 @@ namespace HalconDotNet
 
         public HShapeModel CreateScaledShapeModel(HTuple numLevels, double angleStart, double angleExtent, HTuple angleStep, double scaleMin, double scaleMax,
             HTuple scaleStep, HTuple optimization, string metric, HTuple contrast, HTuple minContrast) =>
-            new HShapeModel(this, numLevels, angleStart, angleExtent, scaleMin, scaleMax, metric, contrast, minContrast);
+            new HShapeModel(this, angleStart, angleExtent, scaleMin, scaleMax, metric, contrast, minContrast);
 
         public HNCCModel CreateNccModel(HTuple numLevels, double angleStart, double angleExtent, HTuple angleStep, string metric) =>
-            new HNCCModel(this, numLevels, angleStart, angleExtent, metric);
+            new HNCCModel(this, angleStart, angleExtent, metric);
 
         public void FindShapeModel(HShapeModel modelID, double angleStart, double angleExtent, HTuple minScore, int numMatches, double maxOverlap,
             HTuple subPixel, HTuple numLevels, double greediness, out HTuple row, out HTuple column, out HTuple angle, out HTuple score) =>

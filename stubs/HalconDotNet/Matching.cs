@@ -3,8 +3,8 @@
 // reference. The model comes from the template image's domain, its origin is the centre of
 // gravity of that domain; the search runs coarse to fine over an image pyramid. In HALCON the
 // number of pyramid levels changes speed and robustness, not where a match is: this replacement
-// always takes its own depth (up to 6 levels, while the model keeps enough points), whatever
-// NumLevels asks.
+// always takes its own depth (up to Level.ModelLevels, while the model keeps enough points),
+// whatever NumLevels asks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +26,9 @@ namespace HalconDotNet
                     if (r >= 0 && r < d.H) dom[r * d.W + c] = true;
             return new Level { W = d.W, H = d.H, P = d.P, Dom = dom };
         }
+
+        /// <summary>The replacement's own pyramid depth for a model, whatever NumLevels asks.</summary>
+        internal const int ModelLevels = 6;
 
         /// <summary>Halves the size by 2x2 means; a pixel is in the domain when all (model) or any (search) of its four are.</summary>
         internal Level Down(bool all)
@@ -284,12 +287,12 @@ namespace HalconDotNet
         readonly double minContrast;
         readonly ShapeMatcher matcher;
 
-        internal HShapeModel(HImage template, HTuple numLevels, double angleStart, double angleExtent, double scaleMin, double scaleMax,
+        internal HShapeModel(HImage template, double angleStart, double angleExtent, double scaleMin, double scaleMax,
             string metric, HTuple contrast, HTuple minContrast)
         {
             var d = template.Data;
             d.Domain.Center(out double or, out double oc);
-            var pyr = Level.Pyramid(d, 6, true);
+            var pyr = Level.Pyramid(d, Level.ModelLevels, true);
             double con = contrast.O is string ? AutoContrast(pyr[0]) : contrast.D;
             this.minContrast = minContrast.O is string ? Math.Max(3, con / 3) : Math.Max(1, minContrast.D);
             List<(int R, int C)> basePoints = null;
@@ -438,12 +441,12 @@ namespace HalconDotNet
 
         readonly NccMatcher matcher;
 
-        internal HNCCModel(HImage template, HTuple numLevels, double angleStart, double angleExtent, string metric)
+        internal HNCCModel(HImage template, double angleStart, double angleExtent, string metric)
         {
             var d = template.Data;
             d.Domain.Center(out double or, out double oc);
             var levels = new List<NccLevel>();
-            foreach (var (lv, l) in Level.Pyramid(d, 6, true).Select((x, i) => (x, i)))
+            foreach (var (lv, l) in Level.Pyramid(d, Level.ModelLevels, true).Select((x, i) => (x, i)))
             {
                 double r0 = Matcher.LevelOrigin(or, l), c0 = Matcher.LevelOrigin(oc, l);
                 var idx = Enumerable.Range(0, lv.W * lv.H).Where(i => lv.Dom[i]).ToList();
