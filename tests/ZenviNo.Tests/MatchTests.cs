@@ -7,10 +7,11 @@ namespace ZenviNo.Tests
 {
     public class MatchTests
     {
+        /// <summary>Four flags: upright, upright moved by a fraction of a pixel, turned 20 degrees, scaled 1.1.</summary>
         internal static readonly string Flags = Helpers.Picture("flags", 640, 480, g =>
         {
             Helpers.Flag(g, 120, 150, 0, 1);
-            Helpers.Flag(g, 120, 470, 0, 1);
+            Helpers.Flag(g, 120.4, 470.3, 0, 1);
             Helpers.Flag(g, 340, 150, 20, 1);
             Helpers.Flag(g, 340, 470, 0, 1.1);
         });
@@ -69,21 +70,13 @@ namespace ZenviNo.Tests
         [Fact]
         public void NccMatching_WithSeveralMatches_ReportsEachWithScaleOne()
         {
-            // The flags, the second upright one moved by a fraction of a pixel.
-            string picture = Helpers.Picture("nccflags", 640, 480, g =>
-            {
-                Helpers.Flag(g, 120, 150, 0, 1);
-                Helpers.Flag(g, 120.4, 470.3, 0, 1);
-                Helpers.Flag(g, 340, 150, 20, 1);
-                Helpers.Flag(g, 340, 470, 0, 1.1);
-            });
-            var form = Learn(picture, true, 65, 95, 175, 205, out var tool);
+            var form = Learn(Flags, true, 65, 95, 175, 205, out var tool);
             Helpers.Click(form, "button5");
             Assert.InRange(form.dgv_matchResult.Rows.Count, 3, 4);
             Assert.All(Output("比例数组"), s => Assert.Equal(1.0, s));
-            Assert.Contains(Output("X数组"), r => Math.Abs(r - 120) < 2);
-            // The two upright copies, alike but for the resampling: angle 0 and a correlation of about 1.
             var rows = Output("X数组"); var angles = Output("Deg数组"); var scores = Output("分数数组");
+            Assert.Contains(rows, r => Math.Abs(r - 120) < 2);
+            // The two upright copies, alike but for the resampling: angle 0 and a correlation of about 1.
             var upright = Enumerable.Range(0, rows.Length).Where(i => Math.Abs(rows[i] - 120) < 2).ToList();
             Assert.Equal(2, upright.Count);
             Assert.All(upright, i => { Assert.InRange(angles[i], -0.005, 0.005); Assert.True(scores[i] >= 0.99); });
