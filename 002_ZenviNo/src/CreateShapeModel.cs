@@ -76,8 +76,7 @@ namespace ZenviNo
         public bool drawMode = false;
         /// <summary>
         /// The brush starts as a circle of radius 12 centred at (20,20). final_region starts empty,
-        /// meaning nothing is masked. brush_region and brush_region111 start out as the same
-        /// object.
+        /// meaning nothing is masked. brush_region111 starts as a copy of the same circle.
         /// </summary>
         public CreateShapeModel(){
             HRegion hRegion = new HRegion();
@@ -85,7 +84,7 @@ namespace ZenviNo
             brush_region = hRegion;
             final_region.GenEmptyRegion();
 
-            brush_region111 = hRegion;
+            brush_region111 = new HRegion(hRegion);
             final_region111.GenEmptyRegion();
         }
         /// <summary>
@@ -100,6 +99,7 @@ namespace ZenviNo
                 this.final_region111.GenEmptyRegion();
                 this.totalRegion = null;
                 this.SearchRegion = null;
+                this.ModelRegion = null;
                 this.reducedImage = null;
                 this.searchRegionType = 0;
                 this.ModelRegionType = RegionType.Rectangle1;
@@ -188,11 +188,11 @@ namespace ZenviNo
                             {
                                 // Numtype switches NumLevels to the two-element tuple [starnum,
                                 // endnum], [4, -2] by default, instead of the single numlevel.
-                                imageCopy.FindShapeModel(modelID, (double)startAngle, angleRange, minScore, 1, 0.5, "least_squares", new HTuple(starnum).TupleConcat(endnum), 0.9, out row, out column, out angle, out score);
+                                imageCopy.FindShapeModel(modelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScore, 1, 0.5, "least_squares", new HTuple(starnum).TupleConcat(endnum), 0.9, out row, out column, out angle, out score);
                             }
                             else
                             {
-                                imageCopy.FindShapeModel(modelID, (double)startAngle, angleRange, minScore, 1, 0.5, "least_squares", numlevel, 0.9, out row, out column, out angle, out score);
+                                imageCopy.FindShapeModel(modelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScore, 1, 0.5, "least_squares", numlevel, 0.9, out row, out column, out angle, out score);
                             }
                         }
                         else
@@ -200,7 +200,7 @@ namespace ZenviNo
                             // This preview runs outside the template dialog and uses fixed values:
                             // minimum score 0.3 and NumLevels 0. It does not use the user's
                             // minScore or pyramid settings.
-                            standardImage.FindShapeModel(modelID, (double)startAngle, angleRange, 0.3, 1, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out score);
+                            standardImage.FindShapeModel(modelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), 0.3, 1, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out score);
                         }
 
                         HHomMat2D hHomMat2D = new HHomMat2D();
@@ -220,11 +220,11 @@ namespace ZenviNo
                         HTuple row, column, angle, score;
                         if (OpendUI_Model)
                         {
-                            imageCopy.FindNccModel(NmodelID, (double)startAngle, angleRange, 0.3, 1, 0.5, "true",0, out row, out column, out angle, out score);
+                            imageCopy.FindNccModel(NmodelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), 0.3, 1, 0.5, "true",0, out row, out column, out angle, out score);
                         }
                         else
                         {
-                            standardImage.FindNccModel(NmodelID, (double)startAngle, angleRange, 0.3, 1, 0.5, "true",0, out row, out column, out angle, out score);
+                            standardImage.FindNccModel(NmodelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), 0.3, 1, 0.5, "true",0, out row, out column, out angle, out score);
                         }
 
                         HXLDCont crossContour = new HXLDCont();
@@ -317,27 +317,31 @@ namespace ZenviNo
                             //创建外形模板,imageReduce图像归一化，即区域裁剪图像
                             imageCopy.GetImageSize(out w, out h);
                             // The full crop rectangle is the starting domain. Brush strokes in
-                            // final_region are then cut out of it, so painted pixels take no part
-                            // in the model.
+                            // final_region, and in final_region111 (painted on the full image, so
+                            // moved into the crop), are then cut out of it, so painted pixels take
+                            // no part in the model.
                             hRegion2.GenRectangle1(0, 0, h, w);
                             try
                             {
-                                // If the difference fails, the unmasked rectangle is kept and
-                                // learning still goes ahead.
+                                // If a difference fails, the rectangle as masked so far is kept
+                                // and learning still goes ahead.
                                 if (final_region!=null)
                                 hRegion2 = hRegion2.Difference(final_region);
+                                if (final_region111 != null)
+                                hRegion2 = hRegion2.Difference(final_region111.MoveRegion(-row1, -colum1));
                             }
                             catch { }
                             template = imageCopy.ReduceDomain(hRegion2);
-                            // startAngle and angleRange are given in degrees and converted to
-                            // radians. With the defaults -30 and 30, the model covers -30° to 0°.
-                            modelID = template.CreateScaledShapeModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange).TupleRad(), "auto", minScale, maxScale, "auto", Optimization, polarity, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)Contrast, UI_AShapeModel.Instance.ckb_autoMinContrast.Checked ? (HTuple)"auto" : (HTuple)MinContrast);
+                            // startAngle and angleRange (the end angle) are given in degrees and
+                            // converted to radians. With the defaults -30 and 30, the model covers
+                            // -30° to +30°, as the search does.
+                            modelID = template.CreateScaledShapeModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), "auto", minScale, maxScale, "auto", Optimization, polarity, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)Contrast, UI_AShapeModel.Instance.ckb_autoMinContrast.Checked ? (HTuple)"auto" : (HTuple)MinContrast);
                         }
                         else
                         {
                             // Outside the dialog, no brush mask is applied and the whole crop is
                             // learned.
-                            modelID = imageCopy.CreateScaledShapeModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange).TupleRad(), "auto", minScale, maxScale, "auto", Optimization, polarity, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)Contrast, UI_AShapeModel.Instance.ckb_autoMinContrast.Checked ? (HTuple)"auto" : (HTuple)MinContrast);
+                            modelID = imageCopy.CreateScaledShapeModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), "auto", minScale, maxScale, "auto", Optimization, polarity, UI_AShapeModel.Instance.ckb_autoContrast.Checked ? (HTuple)"auto" : (HTuple)Contrast, UI_AShapeModel.Instance.ckb_autoMinContrast.Checked ? (HTuple)"auto" : (HTuple)MinContrast);
                         }
                     }
                     else if (matchMode == MatchMode.NccModel)
@@ -351,14 +355,16 @@ namespace ZenviNo
                             {
                                 if (final_region != null)
                                     hRegion2 = hRegion2.Difference(final_region);
+                                if (final_region111 != null)
+                                    hRegion2 = hRegion2.Difference(final_region111.MoveRegion(-row1, -colum1));
                             }
                             catch { }
                             template = imageCopy.ReduceDomain(hRegion2);
-                            NmodelID = template.CreateNccModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange).TupleRad(), "auto", polarity);
+                            NmodelID = template.CreateNccModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), "auto", polarity);
                         }
                         else
                         {
-                            NmodelID = imageCopy.CreateNccModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange).TupleRad(), "auto", polarity);
+                            NmodelID = imageCopy.CreateNccModel(numlevel, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), "auto", polarity);
                         }
                     }
           
@@ -534,8 +540,8 @@ namespace ZenviNo
                 LinkControls ui_LConts = UI_AShapeModel.Instance.linkControls1;
                 DataType CurrenDataType = ui_LConts.DataType;
                 inputImage = unitCell.GeOutPutParamByName(this.Linkstring, CurrenDataType);//找到指向的相机拍照保存的图像
-                // A failed lookup or cast reaches the catch, which logs "获取图像失败" and leaves
-                // standardImage unchanged.
+                // A failed lookup or cast reaches the catch, which logs "获取图像失败" and clears
+                // standardImage, so no earlier image is matched.
                 standardImage = (HImage)inputImage;
                 if (UI_AShapeModel.Instance.Visible)
                 {
@@ -547,6 +553,7 @@ namespace ZenviNo
             }
             catch
             {
+                standardImage = null;
                 UI_Out.M_instance.Output("获取图像失败", Color.Red);
             }
         }
@@ -687,9 +694,11 @@ namespace ZenviNo
                         }
                        
                     }
-                    catch
+                    // A failed search is logged and tried once more with the trained model and
+                    // fixed values; the model is not learned again from this image.
+                    catch (Exception ex)
                     {
-                        CreateShapemodel0();
+                        Log.SaveError(ex);
                         if (matchMode == MatchMode.ShapeModel)
                         {
                             modelID.FindScaledShapeModel(processedImage, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScale, maxScale, minScore, matchNum, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out scale, out score);
@@ -981,13 +990,6 @@ namespace ZenviNo
                         L_result.Add(pointListResult);
                         return false;
                     }
-                    // When Runtool is set and every display option is off, the method returns
-                    // before publishing any output parameters.
-                    if (Runtool && showCross == false && showFeature == false&& showTemplate==false)
-                    {
-                        return true;
-                    }
-
                     // The single-value outputs always come from the first match after sorting, so
                     // the sort mode decides which match they describe.
                     AddOutPutParam("X坐标", DataType.Double.ToString(), L_ShaperesultsList[0].Row);
@@ -1365,8 +1367,8 @@ namespace ZenviNo
                         if (mouse_row >= 0 && mouse_column >= 0)
                         {
                             homMat2D.VectorAngleToRigid(eye_row, eye_column, 0, mouse_row, mouse_column, 0);
-                            // Without a Dispose here, each iteration replaces draw_region with a
-                            // newly created region.
+                            // The brush placed at the previous position is released first.
+                            draw_region.Dispose();
                             draw_region = brush_region.AffineTransRegion(homMat2D, "nearest_neighbor");//完成最近邻插值后初始化图像ROI
                             UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow.SetColor("yellow");
                             UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow.SetLineStyle(new HTuple());

@@ -114,7 +114,7 @@ namespace ZenviNo
                     // This is a fixed preview search that only places the contours on the template
                     // view. It asks for one match with fixed overlap, subpixel, level and
                     // greediness values, so the user's search settings do not apply here.
-                    shapeMatchTool.imageCopy.FindShapeModel(shapeMatchTool.modelID, shapeMatchTool.startAngle, shapeMatchTool.angleRange, shapeMatchTool.minScore, 1, 0.5, "least_squares", 0, 0.9, out saleY, out saleX, out an, out score);
+                    shapeMatchTool.imageCopy.FindShapeModel(shapeMatchTool.modelID, (double)((HTuple)shapeMatchTool.startAngle).TupleRad(), (double)((HTuple)shapeMatchTool.angleRange - shapeMatchTool.startAngle).TupleRad(), shapeMatchTool.minScore, 1, 0.5, "least_squares", 0, 0.9, out saleY, out saleX, out an, out score);
                     //创建一个仿射变换矩阵
                     HHomMat2D homMat2D = new HHomMat2D();
                     homMat2D.HomMat2dIdentity();
@@ -207,7 +207,7 @@ namespace ZenviNo
         private void nAngleStart_ValueChanged(double value)
         {
             // The cast loses nothing because the control has no decimals. The range is -180 to 0
-            // for the start and 0 to 180 for the extent, so start -90 with extent 180 covers -90
+            // for the start and 0 to 180 for the end angle, so start -90 with end 90 covers -90
             // to 90.
             shapeMatchTool.startAngle = (int)nAngleStart.Value;
         }

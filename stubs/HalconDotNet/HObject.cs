@@ -131,6 +131,9 @@ namespace HalconDotNet
         public void SmallestRectangle1(out int row1, out int column1, out int row2, out int column2) =>
             Single.Bounds(out row1, out column1, out row2, out column2);
 
+        public HRegion MoveRegion(int row, int column) =>
+            new HRegion(Regions().Select(g => new Region(g.Runs.Select(x => (x.R + row, x.A + column, x.B + column)).ToList())));
+
         public HRegion AffineTransRegion(HHomMat2D homMat2D, string interpolate) =>
             new HRegion(Regions().Select(g => g.Transform(homMat2D.M)));
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using HalconDotNet;
 using Xunit;
 
 namespace ZenviNo.Tests
@@ -16,7 +17,7 @@ namespace ZenviNo.Tests
             Helpers.Flag(g, 340, 470, 0, 1.1);
         });
 
-        /// <summary>Opens 模板匹配 on the picture with angles -30..+30 and up to 10 matches, and learns from a rectangle placed with the mouse.
+        /// <summary>Opens 模板匹配 on the picture with angles from -30 to +30 and up to 10 matches, and learns from a rectangle placed with the mouse.
         /// The job's tool is reset (复位) first; a new tool is taken as it is.</summary>
         internal static UI_AShapeModel Learn(string picture, bool ncc, double row1, double col1, double row2, double col2, out CreateShapeModel tool, CreateShapeModel newTool = null)
         {
@@ -27,7 +28,7 @@ namespace ZenviNo.Tests
             if (newTool == null) Helpers.Click(form, "button8");
             Helpers.Click(form, ncc ? "radioButton2" : "radioButton1");
             form.nAngleStart.Value = -30;
-            form.nAngleExtent.Value = 60;
+            form.nAngleExtent.Value = 30;
             form.nud_matchNum.Value = 10;
             Helpers.Click(form, "button3");
             var control = form.hWindow_Final1.getHWindowControl();
@@ -64,6 +65,30 @@ namespace ZenviNo.Tests
             Assert.Equal(4, Helpers.Main.job.GeOutPutParamByName("模板匹配.个数", DataType.Int));
             Assert.Equal(4, tool.GetJoeName().ResultsDic["模板匹配"].Count);
             Assert.NotEqual("0ms", form.label23.Text);
+            form.Close();
+        }
+
+        [Fact]
+        public void Reset_ForgetsTheTemplateRectangle_AndCancelLeavesLearnEnabled()
+        {
+            var form = Learn(Flags, false, 65, 95, 175, 205, out var tool);
+            Helpers.Click(form, "button8");
+            Helpers.Click(form, "button3");
+            form.Modelregions[0].getRegion().SmallestRectangle1(out int r1, out int c1, out int r2, out int c2);
+            Assert.Equal(new[] { 100, 100, 400, 600 }, new[] { r1, c1, r2, c2 });
+            Helpers.Click(form, "button9");
+            Assert.True(form.button3.Enabled);
+            form.Close();
+        }
+
+        [Fact]
+        public void Run_WhenTheLinkedOutputIsNoImage_FailsInsteadOfMatchingTheEarlierImage()
+        {
+            var form = Learn(Flags, false, 65, 95, 175, 205, out var tool);
+            Assert.True(tool.ExeModule());
+            // The image output now holds a plain HObject, which is no HImage.
+            Helpers.Main.job.SetOutPutParam(Frm_Main.ImageOutput, DataType.HImage.ToString(), new HObject(new HImage(Flags)));
+            Assert.False(tool.ExeModule());
             form.Close();
         }
 

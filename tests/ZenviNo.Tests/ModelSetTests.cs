@@ -33,6 +33,8 @@ namespace ZenviNo.Tests
             var control = form.hWindow_Final1.getHWindowControl();
             // A circle brush of radius 8, then a stroke along the flag's top edge (row 10 of the template), then 完成.
             Helpers.WhileUser(() => form.button10.PerformClick(), Helpers.Steps(control, ("down", 30, 30), ("move", 30, 38), ("up", 30, 38), ("right", 30, 38)));
+            // The other brush, which paints on the full image, is still set.
+            Assert.True(tool.brush_region111.IsInitialized());
             var stroke = Helpers.Steps(control, ("move", 10, 20), ("down", 10, 20), ("move", 10, 35), ("move", 10, 50), ("move", 10, 65), ("up", 10, 65));
             stroke.Add(() => form.btn_finish.PerformClick());
             Helpers.WhileUser(() => { form.radioButton2.Checked = true; while (tool.drawMode) Application.DoEvents(); }, stroke);
@@ -43,6 +45,13 @@ namespace ZenviNo.Tests
 
             form.btn_learn.PerformClick();
             Assert.Equal(0, PointsInside(tool.contour, tool.final_region));
+            // A mask painted on the full image, over the flag's disc at (142, 172), is left out too.
+            tool.final_region111.GenCircle(142, 172, 18);
+            var disc = new HRegion();
+            disc.GenCircle(142 - 65, 172 - 95, 18);
+            Assert.True(PointsInside(tool.contour, disc) > 0);
+            form.btn_learn.PerformClick();
+            Assert.Equal(0, PointsInside(tool.contour, disc));
             form.Close();
             Assert.False(tool.OpendUI_Model);
             shapeForm.Close();
