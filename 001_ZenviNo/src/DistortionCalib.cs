@@ -60,7 +60,7 @@ namespace ZenviNo
                 Cthread cthread = GetJoeName();
                 DataType dataType = UI_DistortionCalib.Instance.linkControls1.DataType;
                 // The result is cast to HImage. If the linked output is not an image, the cast
-                // throws and the catch reports the failure.
+                // throws and the catch reports the failure and clears the image.
                 obj = cthread.GeOutPutParamByName(this.Linkstring, dataType);//image objcet
                 intputImage = (HImage)obj;
                 if (UI_DistortionCalib.Instance.Visible)
@@ -75,6 +75,7 @@ namespace ZenviNo
             }
             catch
             {
+                intputImage = null;
                 UI_Out.M_instance.Output("获取对象失败", System.Drawing.Color.Red);
             }
         }
@@ -275,6 +276,11 @@ namespace ZenviNo
                         UI_DistortionCalib.Instance.cNumeric1.Value = scaleX.ToString("#0.000000");
                         PaintMetrology();
                     }
+                    else
+                    {
+                        UI_Out.M_instance.Output("未输入指定图像", System.Drawing.Color.Red);
+                        return false;
+                    }
                     return true;
 
                 }
@@ -306,8 +312,9 @@ namespace ZenviNo
                 }
                 disableRegion = UI_DistortionCalib.Instance.hWindow_Final1.SetROI(disableRegion);
             }
-            catch
+            catch (Exception ex)
             {
+                Log.SaveError(ex);
             }
         }
         public void SortPairs(ref HTuple hv_T1, ref HTuple hv_T2)
