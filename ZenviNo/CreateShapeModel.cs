@@ -51,7 +51,7 @@ namespace ZenviNo
         internal DROI m_SearchRegion;
         internal int spanPixelNum = 100;//行列间隔像素
         [NonSerialized]
-        internal Cthread unitCell;
+        internal Cthread job;
         internal int Contrast = 10;//对比度
         internal bool AutoContrast = true;//自动对比度
         internal bool AutoMincontrast = true;//自动纹路大小
@@ -174,7 +174,7 @@ namespace ZenviNo
         {
             try
             {         
-                if (CreateShapemodel0() == 0)
+                if (CreateModel() == 0)
                 {
                     if (matchMode == MatchMode.ShapeModel)
                     {
@@ -282,7 +282,7 @@ namespace ZenviNo
         /// success, 1 when HALCON refuses to create the model, and -1 when there is no model region
         /// or another error occurs.
         /// </summary>
-        internal int CreateShapemodel0()//创建模板
+        internal int CreateModel()//创建模板
         {
             try
             {
@@ -293,15 +293,15 @@ namespace ZenviNo
 
                 hRegion3 = (HRegion)ModelRegion; //模板区域
                 int row1 = 0,
-                    colum1 = 0,
+                    column1 = 0,
                     row2 = 0,
-                    colum2 = 0;
+                    column2 = 0;
                 // Only the axis-parallel bounding box is used. A rotated or circular model region
                 // is learned as its enclosing rectangle.
-                hRegion3.SmallestRectangle1(out row1, out colum1, out row2, out colum2);
+                hRegion3.SmallestRectangle1(out row1, out column1, out row2, out column2);
                 // imageCopy is cropped, so its coordinates start at (0,0). Matches found in
                 // imageCopy are relative to the crop, not to the full image.
-                imageCopy = standardImage.CropRectangle1(row1, colum1, row2, colum2);
+                imageCopy = standardImage.CropRectangle1(row1, column1, row2, column2);
 
 
                 if (hRegion3 == null)
@@ -328,7 +328,7 @@ namespace ZenviNo
                                 if (final_region!=null)
                                 hRegion2 = hRegion2.Difference(final_region);
                                 if (final_region111 != null)
-                                hRegion2 = hRegion2.Difference(final_region111.MoveRegion(-row1, -colum1));
+                                hRegion2 = hRegion2.Difference(final_region111.MoveRegion(-row1, -column1));
                             }
                             catch { }
                             template = imageCopy.ReduceDomain(hRegion2);
@@ -356,7 +356,7 @@ namespace ZenviNo
                                 if (final_region != null)
                                     hRegion2 = hRegion2.Difference(final_region);
                                 if (final_region111 != null)
-                                    hRegion2 = hRegion2.Difference(final_region111.MoveRegion(-row1, -colum1));
+                                    hRegion2 = hRegion2.Difference(final_region111.MoveRegion(-row1, -column1));
                             }
                             catch { }
                             template = imageCopy.ReduceDomain(hRegion2);
@@ -534,18 +534,18 @@ namespace ZenviNo
             try
             {
                 object inputImage = new object();
-                unitCell = GetJoeName();
+                job = GetJob();
                 if (UI_AShapeModel.Instance == null)
                     return;
-                LinkControls ui_LConts = UI_AShapeModel.Instance.linkControls1;
-                DataType CurrenDataType = ui_LConts.DataType;
-                inputImage = unitCell.GeOutPutParamByName(this.Linkstring, CurrenDataType);//找到指向的相机拍照保存的图像
+                LinkControls linkControls = UI_AShapeModel.Instance.linkControls1;
+                DataType currentDataType = linkControls.DataType;
+                inputImage = job.GetOutPutParamByName(this.Linkstring, currentDataType);//找到指向的相机拍照保存的图像
                 // A failed lookup or cast reaches the catch, which logs "获取图像失败" and clears
                 // standardImage, so no earlier image is matched.
                 standardImage = (HImage)inputImage;
                 if (UI_AShapeModel.Instance.Visible)
                 {
-                    if (unitCell.jobName == Cthread.FindJobByName(UI_Job.M_instance.tbc_jobs.SelectedTab.Text).jobName)
+                    if (job.jobName == Cthread.FindJobByName(UI_Job.M_instance.tbc_jobs.SelectedTab.Text).jobName)
                     {
                         UI_AShapeModel.Instance.hWindow_Final1.HobjectToHimage(standardImage);
                     }
@@ -652,13 +652,13 @@ namespace ZenviNo
                     {
                         ResultsList.Clear();
                     }
-                    if (unitCell.ResultsDic==null)
+                    if (job.ResultsDic==null)
                     {
-                        unitCell.ResultsDic = new Dictionary<string, List<CommonResult>>();
+                        job.ResultsDic = new Dictionary<string, List<CommonResult>>();
                     }
-                    if (!unitCell.ResultsDic.ContainsKey(ModuleParam.ModuleName))
+                    if (!job.ResultsDic.ContainsKey(ModuleParam.ModuleName))
                     {
-                        unitCell.ResultsDic.Add(ModuleParam.ModuleName, ResultsList);
+                        job.ResultsDic.Add(ModuleParam.ModuleName, ResultsList);
 
                     } 
                     List<HXLD> Targetlist = new List<HXLD>();
@@ -728,7 +728,7 @@ namespace ZenviNo
                             shapeModelResult.Row =Math.Round( row[i],3);
                             shapeModelResult.Col = Math.Round(column[i],3);
                             shapeModelResult.Angle = Math.Round(angle[i], 3);
-                            shapeModelResult.Socre = Math.Round(score[i],3);
+                            shapeModelResult.Score = Math.Round(score[i],3);
                             shapeModelResult.Scale = Math.Round(scale[i],3);
                             L_ShaperesultsList.Add(shapeModelResult);
                         }
@@ -774,7 +774,7 @@ namespace ZenviNo
                             {
                                 for (int j = i + 1; j < L_ShaperesultsList.Count; j++)
                                 {
-                                    if (L_ShaperesultsList[i].Socre < L_ShaperesultsList[j].Socre)
+                                    if (L_ShaperesultsList[i].Score < L_ShaperesultsList[j].Score)
                                     {
                                         ShapeModelResult x = L_ShaperesultsList[i];
                                         L_ShaperesultsList[i] = L_ShaperesultsList[j];
@@ -861,7 +861,7 @@ namespace ZenviNo
                             // positions.
                             int index = UI_AShapeModel.Instance.dgv_matchResult.Rows.Add();
                             UI_AShapeModel.Instance.dgv_matchResult.Rows[index].Cells[0].Value = i + 1;
-                            UI_AShapeModel.Instance.dgv_matchResult.Rows[index].Cells[1].Value = Math.Round(L_ShaperesultsList[i].Socre, 3);
+                            UI_AShapeModel.Instance.dgv_matchResult.Rows[index].Cells[1].Value = Math.Round(L_ShaperesultsList[i].Score, 3);
                             UI_AShapeModel.Instance.dgv_matchResult.Rows[index].Cells[2].Value = Math.Round(L_ShaperesultsList[i].Row, 3);
                             UI_AShapeModel.Instance.dgv_matchResult.Rows[index].Cells[3].Value = Math.Round(L_ShaperesultsList[i].Col, 3);
                             UI_AShapeModel.Instance.dgv_matchResult.Rows[index].Cells[4].Value = Math.Round(L_ShaperesultsList[i].Angle, 3);
@@ -995,7 +995,7 @@ namespace ZenviNo
                     AddOutPutParam("X坐标", DataType.Double.ToString(), L_ShaperesultsList[0].Row);
                     AddOutPutParam("Y坐标", DataType.Double.ToString(), L_ShaperesultsList[0].Col);
                     AddOutPutParam("角度Deg", DataType.Double.ToString(), L_ShaperesultsList[0].Angle);
-                    AddOutPutParam("分数", DataType.Double.ToString(), L_ShaperesultsList[0].Socre);
+                    AddOutPutParam("分数", DataType.Double.ToString(), L_ShaperesultsList[0].Score);
                     AddOutPutParam("个数", DataType.Int.ToString(), L_ShaperesultsList.Count);
                     double[] resultR = new double[L_ShaperesultsList.Count()];         
                     double[] resultC = new double[L_ShaperesultsList.Count()];         
@@ -1009,7 +1009,7 @@ namespace ZenviNo
                         resultR[i] = L_ShaperesultsList[i].Row;
                         resultC[i] = L_ShaperesultsList[i].Col;
                         resultA[i] = L_ShaperesultsList[i].Angle;
-                        resultScore[i] = L_ShaperesultsList[i].Socre;
+                        resultScore[i] = L_ShaperesultsList[i].Score;
                         resultScale[i] = L_ShaperesultsList[i].Scale;
 
                         commonResult.ProjectId = ModuleParam.ProjectID;
@@ -1017,13 +1017,13 @@ namespace ZenviNo
                         commonResult.Q_X = L_ShaperesultsList[i].Row;
                         commonResult.Q_Y = L_ShaperesultsList[i].Col;
                         commonResult.Q_Angle = L_ShaperesultsList[i].Angle;
-                        commonResult.Q_Socre = L_ShaperesultsList[i].Socre;
+                        commonResult.Q_Socre = L_ShaperesultsList[i].Score;
                         commonResult.Q_Scale = L_ShaperesultsList[i].Scale;
                         ResultsList.Add(commonResult);
                     }     
                     // The dictionary entry is reassigned to the same list. This covers the case
                     // where the key already existed with a different list.
-                    unitCell.ResultsDic[ModuleParam.ModuleName] = ResultsList;
+                    job.ResultsDic[ModuleParam.ModuleName] = ResultsList;
 
                     AddOutPutParam("X数组", DataType.DoubleArr.ToString(), resultR);
                     AddOutPutParam("Y数组", DataType.DoubleArr.ToString(), resultC);

@@ -51,7 +51,7 @@ namespace ZenviNo
         }
 
         /// <summary>The value of the output named link, when it is of the data type asked for; otherwise null.</summary>
-        public object GeOutPutParamByName(string link, DataType dataType)
+        public object GetOutPutParamByName(string link, DataType dataType)
         {
             return link != null && outputs.TryGetValue(link, out var o) && o.Key == dataType.ToString() ? o.Value : null;
         }

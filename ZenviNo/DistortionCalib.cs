@@ -57,11 +57,11 @@ namespace ZenviNo
             try
             {
                 object obj = new object();
-                Cthread cthread = GetJoeName();
+                Cthread cthread = GetJob();
                 DataType dataType = UI_DistortionCalib.Instance.linkControls1.DataType;
                 // The result is cast to HImage. If the linked output is not an image, the cast
                 // throws and the catch reports the failure and clears the image.
-                obj = cthread.GeOutPutParamByName(this.Linkstring, dataType);//image objcet
+                obj = cthread.GetOutPutParamByName(this.Linkstring, dataType);//image objcet
                 intputImage = (HImage)obj;
                 if (UI_DistortionCalib.Instance.Visible)
                 {
@@ -300,7 +300,7 @@ namespace ZenviNo
             detectRegion = new HRegion(row1, column1, row2, column2);
         }
         HRegion disableRegion;
-        internal void Drawregionm()
+        internal void DrawDisableRegion()
         {
             try
             {

@@ -55,7 +55,7 @@ namespace ZenviNo
 
         internal void RunJob()
         {
-            object image = job.GeOutPutParamByName(ImageOutput, DataType.HImage);
+            object image = job.GetOutPutParamByName(ImageOutput, DataType.HImage);
             if (image != null) hwc_imageWindow.HobjectToHimage((HImage)image);
             job.Run();
         }

@@ -15,14 +15,14 @@ namespace ZenviNo
         [NonSerialized]
         internal bool Runtool;
 
-        public Cthread GetJoeName()
+        public Cthread GetJob()
         {
             return Cthread.FindJobByName(jobName);
         }
 
         public void AddOutPutParam(string name, string typeName, object value)
         {
-            GetJoeName().SetOutPutParam(ModuleParam.ModuleName + "." + name, typeName, value);
+            GetJob().SetOutPutParam(ModuleParam.ModuleName + "." + name, typeName, value);
         }
 
         public abstract bool ExeModule();

@@ -41,7 +41,7 @@ namespace ZenviNo
         public double Row;
         public double Col;
         public double Angle;
-        public double Socre;
+        public double Score;
         public double Scale;
     }
 

@@ -738,7 +738,7 @@ namespace ZenviNo
             cContrast.BackColor = Color.White;
             cContrast.DecimalPlaces = 0;
             cContrast.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            cContrast.Incremeent = 1M;
+            cContrast.Increment = 1M;
             cContrast.Location = new Point(67, 1);
             cContrast.Margin = new Padding(3, 4, 3, 4);
             cContrast.MaximumSize = new Size(300, 28);
@@ -786,7 +786,7 @@ namespace ZenviNo
             cMinContrast.BackColor = Color.White;
             cMinContrast.DecimalPlaces = 0;
             cMinContrast.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            cMinContrast.Incremeent = 1M;
+            cMinContrast.Increment = 1M;
             cMinContrast.Location = new Point(67, 30);
             cMinContrast.Margin = new Padding(3, 4, 3, 4);
             cMinContrast.MaximumSize = new Size(300, 28);
@@ -804,7 +804,7 @@ namespace ZenviNo
             nScaldmaxNum.BackColor = Color.White;
             nScaldmaxNum.DecimalPlaces = 1;
             nScaldmaxNum.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            nScaldmaxNum.Incremeent = 0.1M;
+            nScaldmaxNum.Increment = 0.1M;
             nScaldmaxNum.Location = new Point(139, 143);
             nScaldmaxNum.Margin = new Padding(3, 4, 3, 4);
             nScaldmaxNum.MaximumSize = new Size(300, 28);
@@ -822,7 +822,7 @@ namespace ZenviNo
             nAngleExtent.BackColor = Color.White;
             nAngleExtent.DecimalPlaces = 0;
             nAngleExtent.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            nAngleExtent.Incremeent = 10M;
+            nAngleExtent.Increment = 10M;
             nAngleExtent.Location = new Point(139, 114);
             nAngleExtent.Margin = new Padding(3, 4, 3, 4);
             nAngleExtent.MaximumSize = new Size(300, 28);
@@ -840,7 +840,7 @@ namespace ZenviNo
             nScaldminNum.BackColor = Color.White;
             nScaldminNum.DecimalPlaces = 1;
             nScaldminNum.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            nScaldminNum.Incremeent = 0.1M;
+            nScaldminNum.Increment = 0.1M;
             nScaldminNum.Location = new Point(53, 143);
             nScaldminNum.Margin = new Padding(3, 4, 3, 4);
             nScaldminNum.MaximumSize = new Size(300, 28);
@@ -858,7 +858,7 @@ namespace ZenviNo
             nAngleStart.BackColor = Color.White;
             nAngleStart.DecimalPlaces = 0;
             nAngleStart.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            nAngleStart.Incremeent = 10M;
+            nAngleStart.Increment = 10M;
             nAngleStart.Location = new Point(53, 114);
             nAngleStart.Margin = new Padding(3, 4, 3, 4);
             nAngleStart.MaximumSize = new Size(300, 28);
@@ -932,7 +932,7 @@ namespace ZenviNo
             fNumOver.BackColor = Color.White;
             fNumOver.DecimalPlaces = 2;
             fNumOver.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            fNumOver.Incremeent = 0.1M;
+            fNumOver.Increment = 0.1M;
             fNumOver.Location = new Point(92, 212);
             fNumOver.Margin = new Padding(3, 4, 3, 4);
             fNumOver.MaximumSize = new Size(300, 26);
@@ -1074,7 +1074,7 @@ namespace ZenviNo
             fNumGreed.BackColor = Color.White;
             fNumGreed.DecimalPlaces = 2;
             fNumGreed.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            fNumGreed.Incremeent = 0.1M;
+            fNumGreed.Increment = 0.1M;
             fNumGreed.Location = new Point(92, 332);
             fNumGreed.Margin = new Padding(3, 4, 3, 4);
             fNumGreed.MaximumSize = new Size(300, 26);
@@ -1092,7 +1092,7 @@ namespace ZenviNo
             nud_minScore.BackColor = Color.White;
             nud_minScore.DecimalPlaces = 2;
             nud_minScore.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            nud_minScore.Incremeent = 0.1M;
+            nud_minScore.Increment = 0.1M;
             nud_minScore.Location = new Point(92, 275);
             nud_minScore.Margin = new Padding(3, 4, 3, 4);
             nud_minScore.MaximumSize = new Size(300, 26);
@@ -1110,7 +1110,7 @@ namespace ZenviNo
             nud_matchNum.BackColor = Color.White;
             nud_matchNum.DecimalPlaces = 0;
             nud_matchNum.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            nud_matchNum.Incremeent = 1M;
+            nud_matchNum.Increment = 1M;
             nud_matchNum.Location = new Point(92, 304);
             nud_matchNum.Margin = new Padding(3, 4, 3, 4);
             nud_matchNum.MaximumSize = new Size(300, 28);

@@ -14,8 +14,8 @@ namespace ZenviNo
         public LinkControls linkControls1 = new LinkControls { DataType = DataType.HImage, ControlType = EControlType.ComboBox, Location = new Point(90, 36), Size = new Size(200, 26) };
         public HWindow_Final hWindow_Final1 = new HWindow_Final { Location = new Point(300, 30), Size = new Size(520, 420), EditModel = false };
         public CTextBox cNumeric1 = new CTextBox { Location = new Point(90, 196), Size = new Size(200, 26) };
-        internal CNumericUpDown nud_wuli = new CNumericUpDown { DecimalPlaces = 3, Incremeent = 1M, MinValue = 0.001M, MaxValue = 100000M, Location = new Point(90, 76), Size = new Size(200, 26) };
-        internal CNumericUpDown nud_thre = new CNumericUpDown { DecimalPlaces = 0, Incremeent = 1M, MinValue = 0M, MaxValue = 255M, Location = new Point(90, 116), Size = new Size(200, 26) };
+        internal CNumericUpDown nud_wuli = new CNumericUpDown { DecimalPlaces = 3, Increment = 1M, MinValue = 0.001M, MaxValue = 100000M, Location = new Point(90, 76), Size = new Size(200, 26) };
+        internal CNumericUpDown nud_thre = new CNumericUpDown { DecimalPlaces = 0, Increment = 1M, MinValue = 0M, MaxValue = 255M, Location = new Point(90, 116), Size = new Size(200, 26) };
         internal Button btn_detect = new Button { Text = "检测区域", Location = new Point(10, 240), Size = new Size(135, 30) };
         internal Button btn_exclude = new Button { Text = "屏蔽区域", Location = new Point(155, 240), Size = new Size(135, 30) };
         internal Button btn_run = new Button { Text = "执行", Location = new Point(10, 420), Size = new Size(85, 30) };
@@ -45,7 +45,7 @@ namespace ZenviNo
             nud_wuli.ValueChanged += v => calibTool.cNumericwuli = v;
             nud_thre.ValueChanged += v => calibTool.cNumerithre = (int)v;
             btn_detect.Click += (s, e) => calibTool.Drawregion();
-            btn_exclude.Click += (s, e) => calibTool.Drawregionm();
+            btn_exclude.Click += (s, e) => calibTool.DrawDisableRegion();
             btn_run.Click += (s, e) => calibTool.ExeModule();
             btn_ok.Click += (s, e) => Close();
             btn_cancel.Click += (s, e) => Close();

@@ -85,7 +85,7 @@ namespace Controls
             set { numericUpDown.DecimalPlaces = value; }
         }
 
-        public decimal Incremeent
+        public decimal Increment
         {
             get { return numericUpDown.Increment; }
             set { numericUpDown.Increment = value; }

@@ -42,7 +42,7 @@ namespace ZenviNo.Tests
             return form;
         }
 
-        static double[] Output(string name) => (double[])Helpers.Main.job.GeOutPutParamByName("模板匹配." + name, DataType.DoubleArr);
+        static double[] Output(string name) => (double[])Helpers.Main.job.GetOutPutParamByName("模板匹配." + name, DataType.DoubleArr);
 
         static double Cell(DataGridViewRow row, int i) => Convert.ToDouble(row.Cells[i].Value);
 
@@ -62,8 +62,8 @@ namespace ZenviNo.Tests
                 Assert.InRange(Cell(rows[i], 4), expected[i].Item3 - 0.035, expected[i].Item3 + 0.035);
                 Assert.InRange(scales[i], expected[i].Item4 - 0.03, expected[i].Item4 + 0.03);
             }
-            Assert.Equal(4, Helpers.Main.job.GeOutPutParamByName("模板匹配.个数", DataType.Int));
-            Assert.Equal(4, tool.GetJoeName().ResultsDic["模板匹配"].Count);
+            Assert.Equal(4, Helpers.Main.job.GetOutPutParamByName("模板匹配.个数", DataType.Int));
+            Assert.Equal(4, tool.GetJob().ResultsDic["模板匹配"].Count);
             Assert.NotEqual("0ms", form.label23.Text);
             form.Close();
         }

@@ -14,7 +14,7 @@ namespace ZenviNo.Tests
             Assert.Equal("流程1", UI_Job.M_instance.tbc_jobs.SelectedTab.Text);
             var job = Cthread.FindJobByName("流程1");
             Assert.Equal(new[] { "测量标定", "模板匹配" }, job.tools.Select(t => t.ModuleParam.ModuleName));
-            Assert.IsType<HImage>(job.GeOutPutParamByName(Frm_Main.ImageOutput, DataType.HImage));
+            Assert.IsType<HImage>(job.GetOutPutParamByName(Frm_Main.ImageOutput, DataType.HImage));
             Assert.NotNull(main.hwc_imageWindow.h_Image);
 
             // A tool may stop the run with a message box (测量标定 on a picture without marks): the user presses 确定.
@@ -28,8 +28,8 @@ namespace ZenviNo.Tests
         {
             var job = Helpers.Main.job;
             job.tools[1].AddOutPutParam("分数", DataType.Double.ToString(), 0.75);
-            Assert.Equal(0.75, job.GeOutPutParamByName("模板匹配.分数", DataType.Double));
-            Assert.Null(job.GeOutPutParamByName("模板匹配.分数", DataType.HImage));
+            Assert.Equal(0.75, job.GetOutPutParamByName("模板匹配.分数", DataType.Double));
+            Assert.Null(job.GetOutPutParamByName("模板匹配.分数", DataType.HImage));
 
             var doubles = new LinkControls { DataType = DataType.Double };
             var images = new LinkControls { DataType = DataType.HImage };
