@@ -45,16 +45,16 @@ namespace ZenviNo
         }
         private void button3_Click(object sender, EventArgs e)
         {
-            ModelPanl.Visible = true;
+            ModelPanel.Visible = true;
             shapeMatchTool.DrawRegion();
             label12.Text = "创建模板参数";
             // button10_Click (学习) and button9_Click (取消) enable it again.
             button3.Enabled = false;
-            Createpand.Visible = true;
+            CreatePanel.Visible = true;
         }
         private void UI_AShapeModel_Load(object sender, EventArgs e)
         {
-            Createpand.Visible = false;
+            CreatePanel.Visible = false;
             // The tool must be assigned before any control value is set below, because the change
             // handlers all dereference shapeMatchTool.
             shapeMatchTool = (CreateShapeModel)ModuleObjBase;
@@ -65,9 +65,9 @@ namespace ZenviNo
             fNumGreed.Value = shapeMatchTool.m_greediness;
             // When Numtype is set, the combo shows "自定义" instead of the stored level.
             if (shapeMatchTool.Numtype)
-                cNumleve.TextStr = "自定义";
+                cNumLevel.TextStr = "自定义";
             else
-                cNumleve.TextStr = shapeMatchTool.numlevel.ToString();
+                cNumLevel.TextStr = shapeMatchTool.numlevel.ToString();
             fNumOver.Value = shapeMatchTool.m_maxover;
             fNumPix.TextStr = shapeMatchTool.subpixel;
             cContrast.Value = shapeMatchTool.Contrast;
@@ -76,8 +76,8 @@ namespace ZenviNo
             cOptimization.TextStr = shapeMatchTool.Optimization;
             nAngleStart.Value = shapeMatchTool.startAngle;
             nAngleExtent.Value = shapeMatchTool.angleRange;
-            nScaldminNum.Value = shapeMatchTool.minScale;
-            nScaldmaxNum.Value = shapeMatchTool.maxScale;
+            nScaleMinNum.Value = shapeMatchTool.minScale;
+            nScaleMaxNum.Value = shapeMatchTool.maxScale;
             ckb_autoContrast.Checked = shapeMatchTool.AutoContrast;
             ckb_autoMinContrast.Checked = shapeMatchTool.AutoMincontrast;
             if (shapeMatchTool.matchMode == MatchMode.ShapeModel)
@@ -110,18 +110,18 @@ namespace ZenviNo
                     hwc_template.HobjectToHimage(shapeMatchTool.imageCopy);
                     // Level 1 gives the contours at the original image resolution.
                     HXLDCont modelContours = shapeMatchTool.modelID.GetShapeModelContours(1);
-                    HTuple an, saleX, saleY, score;
+                    HTuple angle, column, row, score;
                     // This is a fixed preview search that only places the contours on the template
                     // view. It asks for one match with fixed overlap, subpixel, level and
                     // greediness values, so the user's search settings do not apply here.
-                    shapeMatchTool.imageCopy.FindShapeModel(shapeMatchTool.modelID, (double)((HTuple)shapeMatchTool.startAngle).TupleRad(), (double)((HTuple)shapeMatchTool.angleRange - shapeMatchTool.startAngle).TupleRad(), shapeMatchTool.minScore, 1, 0.5, "least_squares", 0, 0.9, out saleY, out saleX, out an, out score);
+                    shapeMatchTool.imageCopy.FindShapeModel(shapeMatchTool.modelID, (double)((HTuple)shapeMatchTool.startAngle).TupleRad(), (double)((HTuple)shapeMatchTool.angleRange - shapeMatchTool.startAngle).TupleRad(), shapeMatchTool.minScore, 1, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out score);
                     //创建一个仿射变换矩阵
                     HHomMat2D homMat2D = new HHomMat2D();
                     homMat2D.HomMat2dIdentity();
                     // Model contours are centred on the model origin, so translating by the found
                     // row and column moves them onto the match. Only the translation is applied,
                     // so the contours keep the model's own orientation.
-                    homMat2D = homMat2D.HomMat2dTranslate(saleY, saleX);
+                    homMat2D = homMat2D.HomMat2dTranslate(row, column);
                     shapeMatchTool.contour = homMat2D.AffineTransContourXld(modelContours);
                     hwc_template.DispObj(shapeMatchTool.contour, "orange");
                 }
@@ -189,16 +189,16 @@ namespace ZenviNo
         {
             button3.Enabled = true;
             shapeMatchTool.CreateAndShow();
-            ModelPanl.Visible = false;
-            Createpand.Visible = false;
+            ModelPanel.Visible = false;
+            CreatePanel.Visible = false;
             label12.Text = "查找模板参数";
         }
         private void button9_Click(object sender, EventArgs e)
         {
             // Hides both panels without creating a model.
             button3.Enabled = true;
-            ModelPanl.Visible = false;
-            Createpand.Visible = false;
+            ModelPanel.Visible = false;
+            CreatePanel.Visible = false;
         }
         private void fNumOver_ValueChanged(double value)
         {
@@ -215,21 +215,21 @@ namespace ZenviNo
         {
             shapeMatchTool.angleRange = (int)nAngleExtent.Value;
         }
-        private void nScaldminNum_ValueChanged(double value)
+        private void nScaleMinNum_ValueChanged(double value)
         {
-            shapeMatchTool.minScale = nScaldminNum.Value;
+            shapeMatchTool.minScale = nScaleMinNum.Value;
         }
-        private void nScaldmaxNum_ValueChanged(double value)
+        private void nScaleMaxNum_ValueChanged(double value)
         {
-            shapeMatchTool.maxScale = nScaldmaxNum.Value;
+            shapeMatchTool.maxScale = nScaleMaxNum.Value;
         }
-        private void cNumleve_SelectedIndexChanged()
+        private void cNumLevel_SelectedIndexChanged()
         {
             try
             {
                 // Picking "自定义" makes Convert.ToInt32 throw; the catch keeps the previous
                 // numlevel.
-                shapeMatchTool.numlevel = Convert.ToInt32(cNumleve.TextStr);
+                shapeMatchTool.numlevel = Convert.ToInt32(cNumLevel.TextStr);
             }
             catch
             {
@@ -346,16 +346,16 @@ namespace ZenviNo
             radioButton2 = new RadioButton();
             radioButton1 = new RadioButton();
             tabPage2 = new TabPage();
-            Createpand = new Panel();
+            CreatePanel = new Panel();
             ckb_autoMinContrast = new CheckBox();
             ckb_autoContrast = new CheckBox();
             cContrast = new CNumericUpDown();
             cOptimization = new CComboBox();
             cMetric = new CComboBox();
             cMinContrast = new CNumericUpDown();
-            nScaldmaxNum = new CNumericUpDown();
+            nScaleMaxNum = new CNumericUpDown();
             nAngleExtent = new CNumericUpDown();
-            nScaldminNum = new CNumericUpDown();
+            nScaleMinNum = new CNumericUpDown();
             nAngleStart = new CNumericUpDown();
             label30 = new Label();
             label31 = new Label();
@@ -368,7 +368,7 @@ namespace ZenviNo
             label17 = new Label();
             label18 = new Label();
             label13 = new Label();
-            ModelPanl = new Panel();
+            ModelPanel = new Panel();
             button9 = new Button();
             button10 = new Button();
             label16 = new Label();
@@ -390,7 +390,7 @@ namespace ZenviNo
             label11 = new Label();
             label10 = new Label();
             label9 = new Label();
-            cNumleve = new CComboBox();
+            cNumLevel = new CComboBox();
             tabPage3 = new TabPage();
             dgv_matchResult = new DataGridView();
             Column7 = new DataGridViewTextBoxColumn();
@@ -424,8 +424,8 @@ namespace ZenviNo
             panel6.SuspendLayout();
             groupBox1.SuspendLayout();
             tabPage2.SuspendLayout();
-            Createpand.SuspendLayout();
-            ModelPanl.SuspendLayout();
+            CreatePanel.SuspendLayout();
+            ModelPanel.SuspendLayout();
             panel13.SuspendLayout();
             panel10.SuspendLayout();
             panel11.SuspendLayout();
@@ -652,13 +652,13 @@ namespace ZenviNo
             // 
             // tabPage2
             // 
-            tabPage2.Controls.Add(Createpand);
+            tabPage2.Controls.Add(CreatePanel);
             tabPage2.Controls.Add(fNumOver);
             tabPage2.Controls.Add(fNumPix);
             tabPage2.Controls.Add(label17);
             tabPage2.Controls.Add(label18);
             tabPage2.Controls.Add(label13);
-            tabPage2.Controls.Add(ModelPanl);
+            tabPage2.Controls.Add(ModelPanel);
             tabPage2.Controls.Add(hwc_template);
             tabPage2.Controls.Add(button8);
             tabPage2.Controls.Add(label19);
@@ -671,7 +671,7 @@ namespace ZenviNo
             tabPage2.Controls.Add(button4);
             tabPage2.Controls.Add(button3);
             tabPage2.Controls.Add(panel10);
-            tabPage2.Controls.Add(cNumleve);
+            tabPage2.Controls.Add(cNumLevel);
             tabPage2.Location = new Point(4, 22);
             tabPage2.Name = "tabPage2";
             tabPage2.Padding = new Padding(3);
@@ -680,28 +680,28 @@ namespace ZenviNo
             tabPage2.Text = "参数设置";
             tabPage2.UseVisualStyleBackColor = true;
             // 
-            // Createpand
+            // CreatePanel
             // 
-            Createpand.Controls.Add(ckb_autoMinContrast);
-            Createpand.Controls.Add(ckb_autoContrast);
-            Createpand.Controls.Add(cContrast);
-            Createpand.Controls.Add(cOptimization);
-            Createpand.Controls.Add(cMetric);
-            Createpand.Controls.Add(cMinContrast);
-            Createpand.Controls.Add(nScaldmaxNum);
-            Createpand.Controls.Add(nAngleExtent);
-            Createpand.Controls.Add(nScaldminNum);
-            Createpand.Controls.Add(nAngleStart);
-            Createpand.Controls.Add(label30);
-            Createpand.Controls.Add(label31);
-            Createpand.Controls.Add(label29);
-            Createpand.Controls.Add(label28);
-            Createpand.Controls.Add(label27);
-            Createpand.Controls.Add(label26);
-            Createpand.Location = new Point(6, 180);
-            Createpand.Name = "Createpand";
-            Createpand.Size = new Size(222, 178);
-            Createpand.TabIndex = 221;
+            CreatePanel.Controls.Add(ckb_autoMinContrast);
+            CreatePanel.Controls.Add(ckb_autoContrast);
+            CreatePanel.Controls.Add(cContrast);
+            CreatePanel.Controls.Add(cOptimization);
+            CreatePanel.Controls.Add(cMetric);
+            CreatePanel.Controls.Add(cMinContrast);
+            CreatePanel.Controls.Add(nScaleMaxNum);
+            CreatePanel.Controls.Add(nAngleExtent);
+            CreatePanel.Controls.Add(nScaleMinNum);
+            CreatePanel.Controls.Add(nAngleStart);
+            CreatePanel.Controls.Add(label30);
+            CreatePanel.Controls.Add(label31);
+            CreatePanel.Controls.Add(label29);
+            CreatePanel.Controls.Add(label28);
+            CreatePanel.Controls.Add(label27);
+            CreatePanel.Controls.Add(label26);
+            CreatePanel.Location = new Point(6, 180);
+            CreatePanel.Name = "CreatePanel";
+            CreatePanel.Size = new Size(222, 178);
+            CreatePanel.TabIndex = 221;
             // 
             // ckb_autoMinContrast
             // 
@@ -799,23 +799,23 @@ namespace ZenviNo
             cMinContrast.Value = 0D;
             cMinContrast.ValueChanged += new DValueChanged(cMinContrast_ValueChanged);
             // 
-            // nScaldmaxNum
+            // nScaleMaxNum
             // 
-            nScaldmaxNum.BackColor = Color.White;
-            nScaldmaxNum.DecimalPlaces = 1;
-            nScaldmaxNum.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            nScaldmaxNum.Increment = 0.1M;
-            nScaldmaxNum.Location = new Point(139, 143);
-            nScaldmaxNum.Margin = new Padding(3, 4, 3, 4);
-            nScaldmaxNum.MaximumSize = new Size(300, 28);
-            nScaldmaxNum.MaxValue = 100M;
-            nScaldmaxNum.MinimumSize = new Size(50, 28);
-            nScaldmaxNum.MinValue = 0.1M;
-            nScaldmaxNum.Name = "nScaldmaxNum";
-            nScaldmaxNum.Size = new Size(80, 28);
-            nScaldmaxNum.TabIndex = 184;
-            nScaldmaxNum.Value = 0.1D;
-            nScaldmaxNum.ValueChanged += new DValueChanged(nScaldmaxNum_ValueChanged);
+            nScaleMaxNum.BackColor = Color.White;
+            nScaleMaxNum.DecimalPlaces = 1;
+            nScaleMaxNum.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            nScaleMaxNum.Increment = 0.1M;
+            nScaleMaxNum.Location = new Point(139, 143);
+            nScaleMaxNum.Margin = new Padding(3, 4, 3, 4);
+            nScaleMaxNum.MaximumSize = new Size(300, 28);
+            nScaleMaxNum.MaxValue = 100M;
+            nScaleMaxNum.MinimumSize = new Size(50, 28);
+            nScaleMaxNum.MinValue = 0.1M;
+            nScaleMaxNum.Name = "nScaleMaxNum";
+            nScaleMaxNum.Size = new Size(80, 28);
+            nScaleMaxNum.TabIndex = 184;
+            nScaleMaxNum.Value = 0.1D;
+            nScaleMaxNum.ValueChanged += new DValueChanged(nScaleMaxNum_ValueChanged);
             // 
             // nAngleExtent
             // 
@@ -835,23 +835,23 @@ namespace ZenviNo
             nAngleExtent.Value = 0D;
             nAngleExtent.ValueChanged += new DValueChanged(nAngleExtent_ValueChanged);
             // 
-            // nScaldminNum
+            // nScaleMinNum
             // 
-            nScaldminNum.BackColor = Color.White;
-            nScaldminNum.DecimalPlaces = 1;
-            nScaldminNum.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            nScaldminNum.Increment = 0.1M;
-            nScaldminNum.Location = new Point(53, 143);
-            nScaldminNum.Margin = new Padding(3, 4, 3, 4);
-            nScaldminNum.MaximumSize = new Size(300, 28);
-            nScaldminNum.MaxValue = 100M;
-            nScaldminNum.MinimumSize = new Size(50, 28);
-            nScaldminNum.MinValue = 0.1M;
-            nScaldminNum.Name = "nScaldminNum";
-            nScaldminNum.Size = new Size(80, 28);
-            nScaldminNum.TabIndex = 183;
-            nScaldminNum.Value = 0.1D;
-            nScaldminNum.ValueChanged += new DValueChanged(nScaldminNum_ValueChanged);
+            nScaleMinNum.BackColor = Color.White;
+            nScaleMinNum.DecimalPlaces = 1;
+            nScaleMinNum.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            nScaleMinNum.Increment = 0.1M;
+            nScaleMinNum.Location = new Point(53, 143);
+            nScaleMinNum.Margin = new Padding(3, 4, 3, 4);
+            nScaleMinNum.MaximumSize = new Size(300, 28);
+            nScaleMinNum.MaxValue = 100M;
+            nScaleMinNum.MinimumSize = new Size(50, 28);
+            nScaleMinNum.MinValue = 0.1M;
+            nScaleMinNum.Name = "nScaleMinNum";
+            nScaleMinNum.Size = new Size(80, 28);
+            nScaleMinNum.TabIndex = 183;
+            nScaleMinNum.Value = 0.1D;
+            nScaleMinNum.ValueChanged += new DValueChanged(nScaleMinNum_ValueChanged);
             // 
             // nAngleStart
             // 
@@ -990,16 +990,16 @@ namespace ZenviNo
             label13.TabIndex = 214;
             label13.Text = "最大重叠：";
             // 
-            // ModelPanl
+            // ModelPanel
             // 
-            ModelPanl.Controls.Add(button9);
-            ModelPanl.Controls.Add(button10);
-            ModelPanl.Controls.Add(label16);
-            ModelPanl.Location = new Point(2, 27);
-            ModelPanl.Name = "ModelPanl";
-            ModelPanl.Size = new Size(226, 125);
-            ModelPanl.TabIndex = 213;
-            ModelPanl.Visible = false;
+            ModelPanel.Controls.Add(button9);
+            ModelPanel.Controls.Add(button10);
+            ModelPanel.Controls.Add(label16);
+            ModelPanel.Location = new Point(2, 27);
+            ModelPanel.Name = "ModelPanel";
+            ModelPanel.Size = new Size(226, 125);
+            ModelPanel.TabIndex = 213;
+            ModelPanel.Visible = false;
             // 
             // button9
             // 
@@ -1246,20 +1246,20 @@ namespace ZenviNo
             label9.TabIndex = 0;
             label9.Text = "模板设置";
             // 
-            // cNumleve
+            // cNumLevel
             // 
-            cNumleve.BackColor = Color.White;
-            cNumleve.CanEdit = false;
-            cNumleve.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            cNumleve.Items = new string[] { "0", "1", "4", "8", "10", "自定义" };
-            cNumleve.Location = new Point(93, 186);
-            cNumleve.Margin = new Padding(3, 4, 3, 4);
-            cNumleve.Name = "cNumleve";
-            cNumleve.SelectedIndex = 2;
-            cNumleve.Size = new Size(122, 26);
-            cNumleve.TabIndex = 222;
-            cNumleve.TextStr = "4";
-            cNumleve.SelectedIndexChanged += new DSelectedIndexChanged(cNumleve_SelectedIndexChanged);
+            cNumLevel.BackColor = Color.White;
+            cNumLevel.CanEdit = false;
+            cNumLevel.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            cNumLevel.Items = new string[] { "0", "1", "4", "8", "10", "自定义" };
+            cNumLevel.Location = new Point(93, 186);
+            cNumLevel.Margin = new Padding(3, 4, 3, 4);
+            cNumLevel.Name = "cNumLevel";
+            cNumLevel.SelectedIndex = 2;
+            cNumLevel.Size = new Size(122, 26);
+            cNumLevel.TabIndex = 222;
+            cNumLevel.TextStr = "4";
+            cNumLevel.SelectedIndexChanged += new DSelectedIndexChanged(cNumLevel_SelectedIndexChanged);
             // 
             // tabPage3
             // 
@@ -1508,10 +1508,10 @@ namespace ZenviNo
             groupBox1.PerformLayout();
             tabPage2.ResumeLayout(false);
             tabPage2.PerformLayout();
-            Createpand.ResumeLayout(false);
-            Createpand.PerformLayout();
-            ModelPanl.ResumeLayout(false);
-            ModelPanl.PerformLayout();
+            CreatePanel.ResumeLayout(false);
+            CreatePanel.PerformLayout();
+            ModelPanel.ResumeLayout(false);
+            ModelPanel.PerformLayout();
             panel13.ResumeLayout(false);
             panel13.PerformLayout();
             panel10.ResumeLayout(false);
@@ -1589,7 +1589,7 @@ namespace ZenviNo
         private Button button9;
         private Button button10;
         private Label label16;
-        public Panel ModelPanl;
+        public Panel ModelPanel;
         public Label label18;
         public Label label13;
         public Label label17;
@@ -1599,9 +1599,9 @@ namespace ZenviNo
         private Label label28;
         private Label label27;
         private Label label26;
-        public CNumericUpDown nScaldmaxNum;
+        public CNumericUpDown nScaleMaxNum;
         public CNumericUpDown nAngleExtent;
-        public CNumericUpDown nScaldminNum;
+        public CNumericUpDown nScaleMinNum;
         public CNumericUpDown nAngleStart;
         public Label label30;
         public Label label31;
@@ -1609,9 +1609,9 @@ namespace ZenviNo
         public CNumericUpDown cContrast;
         public CComboBox cMetric;
         public CComboBox cOptimization;
-        public Panel Createpand;
+        public Panel CreatePanel;
         public Label label12;
-        public CComboBox cNumleve;
+        public CComboBox cNumLevel;
         public CheckBox ckb_autoMinContrast;
         public CheckBox ckb_autoContrast;
         public LinkControls linkControls1;
