@@ -29,7 +29,7 @@ namespace ZenviNo
         internal double m_greediness;
         public HImage imageReduced;  //创建模板的图像
         public HImage imageCopy;  //创建模板的图像
-        internal MatchMode matchMode = 0; //匹配模式,默认形状匹配
+        internal MatchMode matchMode = MatchMode.ShapeModel; //匹配模式,默认形状匹配
         internal HObject _searchRegion;//限制匹配的区域-蓝色
         internal HObject _modelRegion;//模板区域
         internal double minScale = 0.8;//最小缩放值-20%
@@ -68,7 +68,7 @@ namespace ZenviNo
         internal string Optimization = "auto";
         CommonResult commonResult = new CommonResult();
         List<CommonResult> ResultsList = new List<CommonResult>();
-        internal SortMode sortMode = 0;//排序模式
+        internal SortMode sortMode = SortMode.Lefttotop0;//排序模式
         internal string polarity = "use_polarity";
         internal List<ROI> L_regions=new List<ROI>();
         internal List<ROI> M_regions = new List<ROI>();
@@ -101,7 +101,7 @@ namespace ZenviNo
                 this.SearchRegion = null;
                 this.ModelRegion = null;
                 this.reducedImage = null;
-                this.searchRegionType = 0;
+                this.searchRegionType = RegionType.NULL;
                 this.ModelRegionType = RegionType.Rectangle1;
                 L_regions = new List<ROI>();
                 M_regions = new List<ROI>();
@@ -188,11 +188,11 @@ namespace ZenviNo
                             {
                                 // Numtype switches NumLevels to the two-element tuple [starnum,
                                 // endnum], [4, -2] by default, instead of the single numlevel.
-                                imageCopy.FindShapeModel(modelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScore, 1, 0.5, "least_squares", new HTuple(starnum).TupleConcat(endnum), 0.9, out row, out column, out angle, out score);
+                                imageCopy.FindShapeModel(modelID, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), minScore, 1, 0.5, "least_squares", new HTuple(starnum).TupleConcat(endnum), 0.9, out row, out column, out angle, out score);
                             }
                             else
                             {
-                                imageCopy.FindShapeModel(modelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScore, 1, 0.5, "least_squares", numlevel, 0.9, out row, out column, out angle, out score);
+                                imageCopy.FindShapeModel(modelID, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), minScore, 1, 0.5, "least_squares", numlevel, 0.9, out row, out column, out angle, out score);
                             }
                         }
                         else
@@ -200,7 +200,7 @@ namespace ZenviNo
                             // This preview runs outside the template dialog and uses fixed values:
                             // minimum score 0.3 and NumLevels 0. It does not use the user's
                             // minScore or pyramid settings.
-                            standardImage.FindShapeModel(modelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), 0.3, 1, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out score);
+                            standardImage.FindShapeModel(modelID, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), 0.3, 1, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out score);
                         }
 
                         HHomMat2D hHomMat2D = new HHomMat2D();
@@ -220,11 +220,11 @@ namespace ZenviNo
                         HTuple row, column, angle, score;
                         if (OpendUI_Model)
                         {
-                            imageCopy.FindNccModel(NmodelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), 0.3, 1, 0.5, "true",0, out row, out column, out angle, out score);
+                            imageCopy.FindNccModel(NmodelID, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), 0.3, 1, 0.5, "true",0, out row, out column, out angle, out score);
                         }
                         else
                         {
-                            standardImage.FindNccModel(NmodelID, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), 0.3, 1, 0.5, "true",0, out row, out column, out angle, out score);
+                            standardImage.FindNccModel(NmodelID, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), 0.3, 1, 0.5, "true",0, out row, out column, out angle, out score);
                         }
 
                         HXLDCont crossContour = new HXLDCont();
@@ -413,8 +413,7 @@ namespace ZenviNo
                 M_regions.Clear();
                 if (ModelRegion != null)
                 {
-                    HRegion Region = new HRegion();
-                    Region = (HRegion)ModelRegion;
+                    HRegion Region = (HRegion)ModelRegion;
                     int row1, column1, row2, column2;
                     Region.SmallestRectangle1(out row1, out column1, out row2, out column2);
                     UI_AShapeModel.Instance.hWindow_Final1.viewWindow.genRect1(row1, column1, row2, column2, ref M_regions);
@@ -533,16 +532,14 @@ namespace ZenviNo
         {
             try
             {
-                object inputImage = new object();
                 job = GetJob();
                 if (UI_AShapeModel.Instance == null)
                     return;
                 LinkControls linkControls = UI_AShapeModel.Instance.linkControls1;
                 DataType currentDataType = linkControls.DataType;
-                inputImage = job.GetOutPutParamByName(this.Linkstring, currentDataType);//找到指向的相机拍照保存的图像
                 // A failed lookup or cast reaches the catch, which logs "获取图像失败" and clears
                 // standardImage, so no earlier image is matched.
-                standardImage = (HImage)inputImage;
+                standardImage = (HImage)job.GetOutPutParamByName(this.Linkstring, currentDataType);//找到指向的相机拍照保存的图像
                 if (UI_AShapeModel.Instance.Visible)
                 {
                     if (job.jobName == Cthread.FindJobByName(UI_Job.M_instance.tbc_jobs.SelectedTab.Text).jobName)
@@ -587,11 +584,11 @@ namespace ZenviNo
                 HRegion Contour= totalRegion.AffineTransRegion(hHomMat2D, "nearest_neighbor");
                 UI_AShapeModel.Instance.hWindow_Final1.DispObj(Contour, "green");
                 UI_AShapeModel.Instance.hWindow_Final1.getHWindowControl().HalconWindow.SetLineWidth(1);
-                HOperatorSet.GenCrossContourXld(out HObject cross, (HTuple)r, (HTuple)c, (HTuple)20, (HTuple)angle);
+                HOperatorSet.GenCrossContourXld(out HObject cross, r, c, 20, angle);
                 UI_AShapeModel.Instance.hWindow_Final1.DispObj(cross,"blue");
                 if (matchMode == MatchMode.ShapeModel)
                 {
-                    HXLDCont Contour0 = modelID.GetShapeModelContours((HTuple)1);
+                    HXLDCont Contour0 = modelID.GetShapeModelContours(1);
                     hHomMat2D.HomMat2dIdentity();
                     // The rigid transform built from the origin with angle 0 places contours
                     // centred on the model origin at (r, c) and rotates them by the match angle.
@@ -677,11 +674,11 @@ namespace ZenviNo
                                 // The angle extent passed to the search is angleRange -
                                 // startAngle. With -30 and 30 this gives an extent of 60°, so the
                                 // search covers -30° to +30°.
-                                modelID.FindScaledShapeModel(processedImage, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScale, maxScale, (HTuple)minScore, matchNum, m_maxover, "least_squares", numlevel, m_greediness, out row, out column, out angle, out scale, out score);
+                                modelID.FindScaledShapeModel(processedImage, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), minScale, maxScale, minScore, matchNum, m_maxover, "least_squares", numlevel, m_greediness, out row, out column, out angle, out scale, out score);
                             }
                             else
                             {
-                                modelID.FindScaledShapeModel(processedImage, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScale, maxScale, (HTuple)minScore, matchNum, m_maxover, "least_squares", new HTuple(starnum).TupleConcat(endnum), m_greediness, out row, out column, out angle, out scale, out score);
+                                modelID.FindScaledShapeModel(processedImage, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), minScale, maxScale, minScore, matchNum, m_maxover, "least_squares", new HTuple(starnum).TupleConcat(endnum), m_greediness, out row, out column, out angle, out scale, out score);
                             }
                         }
                         else
@@ -690,7 +687,7 @@ namespace ZenviNo
                                 return false;
                             // The NCC search has no scale output, so every NCC result reports a
                             // scale of 1 (set after the search).
-                            NmodelID.FindNccModel(processedImage, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScore, matchNum, m_maxover, "true", numlevel, out row, out column, out angle, out score);
+                            NmodelID.FindNccModel(processedImage, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), minScore, matchNum, m_maxover, "true", numlevel, out row, out column, out angle, out score);
                         }
                        
                     }
@@ -701,11 +698,11 @@ namespace ZenviNo
                         Log.SaveError(ex);
                         if (matchMode == MatchMode.ShapeModel)
                         {
-                            modelID.FindScaledShapeModel(processedImage, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScale, maxScale, minScore, matchNum, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out scale, out score);
+                            modelID.FindScaledShapeModel(processedImage, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), minScale, maxScale, minScore, matchNum, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out scale, out score);
                         }
                         else
                         {
-                            NmodelID.FindNccModel(processedImage, (double)((HTuple)startAngle).TupleRad(), (double)((HTuple)angleRange - startAngle).TupleRad(), minScore, matchNum, 0.5,"true",0, out row, out column, out angle, out score);
+                            NmodelID.FindNccModel(processedImage, ((HTuple)startAngle).TupleRad(), ((HTuple)angleRange - startAngle).TupleRad(), minScore, matchNum, 0.5,"true",0, out row, out column, out angle, out score);
                         }
 
                     }
@@ -829,7 +826,7 @@ namespace ZenviNo
                         // have no contours.
                         if (showFeature && matchMode==MatchMode.ShapeModel)//绘制匹配成功的特征轮廓,仅轮廓匹配时
                         {
-                            HXLDCont Contour0 = modelID.GetShapeModelContours((HTuple)1);
+                            HXLDCont Contour0 = modelID.GetShapeModelContours(1);
                             HHomMat2D hHomMat2D = new HHomMat2D();
                             hHomMat2D.HomMat2dIdentity();                          
                             // The model contour is moved to the match point first and then rotated
@@ -885,9 +882,8 @@ namespace ZenviNo
                             double a = Math.Round(L_ShaperesultsList[i].Angle, 3);
                             //旋转回原区域
                             hHomMat2D = hHomMat2D.HomMat2dRotate(a, 0, 0);
-                            HRegion Region = new HRegion();
                             hHomMat2D = hHomMat2D.HomMat2dTranslate(L_ShaperesultsList[i].Row, L_ShaperesultsList[i].Col);
-                            Region = totalRegion.AffineTransRegion(hHomMat2D, "nearest_neighbor");
+                            HRegion Region = totalRegion.AffineTransRegion(hHomMat2D, "nearest_neighbor");
                             Regionlist.Add(Region);
                             if (Runtool)
                             {
@@ -925,7 +921,6 @@ namespace ZenviNo
                             double a = Math.Round(L_ShaperesultsList[i].Angle, 3);
                             //旋转回原区域
                             hHomMat2D = hHomMat2D.HomMat2dRotate(a, 0, 0);
-                            HRegion Region = new HRegion();
                             hHomMat2D = hHomMat2D.HomMat2dTranslate(L_ShaperesultsList[i].Row, L_ShaperesultsList[i].Col);
                             //十字点写索引都由区域中心决定
                             SetColor(jobName, "blue");
@@ -1068,8 +1063,8 @@ namespace ZenviNo
                 {
                     UI_ModelSet.Instance.hWindow_Final1.DrawModel = true;
                     UI_ModelSet.Instance.hWindow_Final1.Focus();
-                    HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", (HTuple)"true", (HTuple)"false");
-                    HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "在窗口画出" + k + ",点击右键结束", "window", 20, 20, "blue", (HTuple)"false");
+                    HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", "true", "false");
+                    HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "在窗口画出" + k + ",点击右键结束", "window", 20, 20, "blue", "false");
 
                     UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow.SetColor("green");
                     switch (k)
@@ -1088,8 +1083,8 @@ namespace ZenviNo
                             }
                             else
                             {
-                                HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 20, "sans", (HTuple)"true", (HTuple)"false");
-                                HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "未画出有效区域", "window", 20, 20, "red", (HTuple)"false");
+                                HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 20, "sans", "true", "false");
+                                HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "未画出有效区域", "window", 20, 20, "red", "false");
                             }
                             break;
                         case "圆形笔刷":
@@ -1103,8 +1098,8 @@ namespace ZenviNo
                             }
                             else
                             {
-                                HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 20, "sans", (HTuple)"true", (HTuple)"false");
-                                HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "未画出有效区域", "window", 20, 20, "red", (HTuple)"false");
+                                HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 20, "sans", "true", "false");
+                                HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "未画出有效区域", "window", 20, 20, "red", "false");
                             }
                             break;
                         default:
@@ -1120,8 +1115,8 @@ namespace ZenviNo
                 {
                     //display the brush region
                     UI_ModelSet.Instance.hWindow_Final1.HobjectToHimage(standardImage);
-                    HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", (HTuple)"true", (HTuple)"false");
-                    HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, k + " 笔刷创建成果", "window", 20, 20, "blue", (HTuple)"false");
+                    HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", "true", "false");
+                    HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, k + " 笔刷创建成果", "window", 20, 20, "blue", "false");
                     UI_ModelSet.Instance.hWindow_Final1.DispObj(hreg_temp, "yellow");
                     UI_ModelSet.Instance.hWindow_Final1.DrawModel = false;
                     // The new brush stays visible for one second before the clean image is shown
@@ -1259,8 +1254,8 @@ namespace ZenviNo
                     //不是移动到区域时
                     else
                     {
-                        HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 20, "mono",(HTuple) "true", (HTuple)"false");
-                        HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "请将鼠标移动到窗口内部", "window", 20, 20, "red", (HTuple)"false");
+                        HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 20, "mono", "true", "false");
+                        HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "请将鼠标移动到窗口内部", "window", 20, 20, "red", "false");
                     }
 
                 }
@@ -1374,8 +1369,8 @@ namespace ZenviNo
                             UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow.SetLineStyle(new HTuple());
                             UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow.DispObj(draw_region);//绘出ROI区域
                             HOperatorSet.SetSystem("flush_graphic", "true");
-                            HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", (HTuple)"true", (HTuple)"false");
-                            HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "按下鼠标左键开始涂抹", "window", 20, 20, "blue", (HTuple)"false");
+                            HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", "true", "false");
+                            HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "按下鼠标左键开始涂抹", "window", 20, 20, "blue", "false");
                             if (button == 1)//鼠标左键按下了
                             {
                                 switch (str)
@@ -1414,8 +1409,8 @@ namespace ZenviNo
                         else
                         {
                             //display mouse message in the window graphics context
-                            HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", (HTuple)"true", (HTuple)"false");
-                            HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "请将鼠标移动到窗口内部", "window", 20, 20, "blue", (HTuple)"false");
+                            HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", "true", "false");
+                            HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "请将鼠标移动到窗口内部", "window", 20, 20, "blue", "false");
                         }
                     }
                 }
@@ -1505,7 +1500,7 @@ namespace ZenviNo
                                 final_region111.DispObj(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow);
                                 // After editing, the model has to be learned again for this mask
                                 // to take effect.
-                                HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "涂抹结束后请重新学习", "window", 20, 20, "blue", (HTuple)"false");
+                                HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "涂抹结束后请重新学习", "window", 20, 20, "blue", "false");
 
                             }
                             catch{ }
@@ -1532,8 +1527,8 @@ namespace ZenviNo
                             HOperatorSet.SetLineStyle(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, new HTuple());
                             HOperatorSet.DispObj(draw_region, UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow);//绘出ROI区域
                             HOperatorSet.SetSystem("flush_graphic", "true");
-                            HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", (HTuple)"true", (HTuple)"false");
-                            HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "按下鼠标左键开始涂抹", "window", 20, 20, "blue", (HTuple)"false");
+                            HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", "true", "false");
+                            HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "按下鼠标左键开始涂抹", "window", 20, 20, "blue", "false");
                             if (button == 1)//鼠标左键按下了
                             {
                                 switch (str)
@@ -1572,8 +1567,8 @@ namespace ZenviNo
                         else
                         {
                             //display mouse message in the window graphics context
-                            HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", (HTuple)"true", (HTuple)"false");
-                            HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "请将鼠标移动到窗口内部", "window", 20, 20, "blue", (HTuple)"false");
+                            HalconTool.set_display_font(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, 15, "sans", "true", "false");
+                            HalconTool.disp_message(UI_ModelSet.Instance.hWindow_Final1.getHWindowControl().HalconWindow, "请将鼠标移动到窗口内部", "window", 20, 20, "blue", "false");
                         }
                     }
                 }

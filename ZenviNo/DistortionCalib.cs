@@ -56,13 +56,11 @@ namespace ZenviNo
         {
             try
             {
-                object obj = new object();
                 Cthread cthread = GetJob();
                 DataType dataType = UI_DistortionCalib.Instance.linkControls1.DataType;
                 // The result is cast to HImage. If the linked output is not an image, the cast
                 // throws and the catch reports the failure and clears the image.
-                obj = cthread.GetOutPutParamByName(this.Linkstring, dataType);//image objcet
-                intputImage = (HImage)obj;
+                intputImage = (HImage)cthread.GetOutPutParamByName(this.Linkstring, dataType);
                 if (UI_DistortionCalib.Instance.Visible)
                 {
                     // The display is updated only when this tool's job is the tab currently
@@ -145,7 +143,6 @@ namespace ZenviNo
                         if (disableRegion != null && disableRegion.IsInitialized())
                             hreg = detectRegion.Difference(disableRegion);
                         HImage first = intputImage.ReduceDomain(hreg);
-                        double cover = cNumericwuli;
                         int num1 = 0;
                         if (Modelcalibration == "孔板模式")
                         {
@@ -156,7 +153,7 @@ namespace ZenviNo
                             // contours, num is 8 and the average is taken over the 2 longest. An
                             // empty contour set leaves Dis empty, and Average() then throws, which
                             // the outer catch logs.
-                            int num = ((int)((double)hTuple.Length * 0.8));
+                            int num = (int)(hTuple.Length * 0.8);
                             List<double> Dis = new List<double>(hTuple.ToDArr());
                             Dis.Sort();
                             Dis.RemoveRange(0, num);
@@ -232,8 +229,8 @@ namespace ZenviNo
                                     int y = (int)((hv_BoardCol[z].D - hv_BoardCol[num1].D) / min_DisPose + (hv_BoardCol[z].D - hv_BoardCol[num1].D > 0 ? 1 : -1) * 0.5);
                                     // Row steps become world Y and column steps become world X.
                                     // Both are scaled by the physical spacing cNumericwuli.
-                                    hv_PosRefX = hv_PosRefX.TupleConcat(y * cover);
-                                    hv_PosRefY = hv_PosRefY.TupleConcat(x * cover);
+                                    hv_PosRefX = hv_PosRefX.TupleConcat(y * cNumericwuli);
+                                    hv_PosRefY = hv_PosRefY.TupleConcat(x * cNumericwuli);
                                 }
                             }
                             // The reference mark's world position is always (0,0), so these tuples
@@ -250,7 +247,6 @@ namespace ZenviNo
                             // overwrites the nearest-neighbour estimate above.
                             double DIS_Y = HMisc.DistancePp(Col, row, hv_OutDatasY, hv_OutDatasX).TupleSum().D;
                             scale = DIS_Y / DIS_X;
-                            hv_HomMat2D = new HHomMat2D();
                             // The fit maps world points to pixel (col,row) points. Only the
                             // rotation phi is used afterwards, to align the world grid with how
                             // the plate sits in the image.

@@ -114,7 +114,7 @@ namespace ZenviNo
                     // This is a fixed preview search that only places the contours on the template
                     // view. It asks for one match with fixed overlap, subpixel, level and
                     // greediness values, so the user's search settings do not apply here.
-                    shapeMatchTool.imageCopy.FindShapeModel(shapeMatchTool.modelID, (double)((HTuple)shapeMatchTool.startAngle).TupleRad(), (double)((HTuple)shapeMatchTool.angleRange - shapeMatchTool.startAngle).TupleRad(), shapeMatchTool.minScore, 1, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out score);
+                    shapeMatchTool.imageCopy.FindShapeModel(shapeMatchTool.modelID, ((HTuple)shapeMatchTool.startAngle).TupleRad(), ((HTuple)shapeMatchTool.angleRange - shapeMatchTool.startAngle).TupleRad(), shapeMatchTool.minScore, 1, 0.5, "least_squares", 0, 0.9, out row, out column, out angle, out score);
                     //创建一个仿射变换矩阵
                     HHomMat2D homMat2D = new HHomMat2D();
                     homMat2D.HomMat2dIdentity();
